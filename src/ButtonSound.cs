@@ -1,0 +1,27 @@
+/// <summary>
+/// Sounds the button click effect on every pointer click; the disabled-button state is read on
+/// pointer down.
+/// </summary>
+public class ButtonSound : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.IPointerDownHandler, UnityEngine.EventSystems.IPointerClickHandler
+{
+    UnityEngine.UI.Button m_btn;
+
+    bool m_bInhibitClickSound;
+
+    void Start()
+    {
+        m_btn = GetComponent<UnityEngine.UI.Button>();
+    }
+
+    public void OnPointerDown(UnityEngine.EventSystems.PointerEventData eventData)
+    {
+        // Set only when a Button was found in Start; stays false on objects without one.
+        m_bInhibitClickSound = m_btn != null && (!m_btn.IsActive() || !m_btn.interactable) ? true : false;
+    }
+
+    public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
+    {
+        var nEffectId = tangent.tomrun.sound.SoundManager.EFFECT.Button;
+        tangent.tomrun.sound.SoundManager.Instance.PlayEffect(nEffectId);
+    }
+}

@@ -1,0 +1,43 @@
+namespace tangent.tomrun.item
+{
+	public enum ITEM_PREDEFINED_ID
+	{
+		/// <summary>
+		/// Values are implicit, so inserting a member renumbers every later ID; DT_BONE1 is 28,
+		/// DT_BONE5 32.
+		/// </summary>
+		NULL,
+		PEANUT,
+		COIN,
+		ADS,
+		SCORE,
+		S_MULTIPLY_SCORE,
+		T_USE_RIDE,
+		T_RANDOM_BOX,
+		T_MEGA_HEAD_START,
+		T_2X_OBTAIN_START,
+		T_RIDE_TIME_BOOSTER,
+		T_RIDE_COOLTIME_REDUCER,
+		T_SKIP_MISSION_1,
+		T_SKIP_MISSION_2,
+		T_SKIP_MISSION_3,
+		II_BOOSTER,
+		II_SHOES,
+		II_VACUUM_CLEANER,
+		II_2X_OBTAIN,
+		U_BOOSTER,
+		U_SHOES,
+		U_VACUUM_CLEANER,
+		U_2X_OBTAIN,
+		T_LOGIN_FACEBOOK,
+		CASH,
+		WEEKLY_EVENT_ITEM,
+		COIN_2X_OBTAIN,
+		T_SUPER_RANDOM_BOX,
+		DT_BONE1,
+		DT_BONE2,
+		DT_BONE3,
+		DT_BONE4,
+		DT_BONE5
+	}
+}

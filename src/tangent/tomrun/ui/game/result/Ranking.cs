@@ -1,0 +1,26 @@
+using tangent.gamelib;
+using tangent.gamelib.util;
+using tangent.gamelib.localization;
+using tangent.tomrun.data;
+using tangent.tomrun.server;
+using UnityEngine;
+using UnityEngine.UI;
+using tangent.tomrun.info;
+
+namespace tangent.tomrun.ui.game.result
+{
+    public class Ranking : MonoBehaviour
+    {
+        public ToggleGroup i_objToggleGroup;
+        public Toggle i_objToggle_Weekly;
+        public Toggle i_objToggle_Friend;
+
+        /// <summary>
+        /// Selects the weekly tab through the toggle group each time this is called.
+        /// </summary>
+        public void Init()
+        {
+            i_objToggleGroup.NotifyToggleOn(i_objToggle_Weekly);
+        }
+    }
+}
