@@ -44,14 +44,14 @@ public class CheckPermission : MonoBehaviour
                     },
                     deniedPermission =>
                     {
-                        permissionPopup.Open(PermissionPopup.OpenType.RESTART, () =>
+                        permissionPopup.Open(PermissionPopup.OpenType.End, () =>
                         {
                             Application.Quit();
                         });
                     },
                     deniedPermissionAndDontAskAgain =>
                     {
-                        permissionPopup.Open(PermissionPopup.OpenType.RESTART, () =>
+                        permissionPopup.Open(PermissionPopup.OpenType.End, () =>
                         {
                             Application.Quit();
                         });

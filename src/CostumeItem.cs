@@ -14,6 +14,6 @@ public class CostumeItem : MonoBehaviour
     {
         m_objCharacterData = objCharacterData;
         // The toggle starts on only for the costume the player currently wears.
-        i_objToggle.isOn = Data.CostumeID == tangent.tomrun.data.MyInfo.Instance.CurrentCostumeID;
+        i_objToggle.isOn = Data.CostumeID == tangent.tomrun.MyInfo.Instance.CurrentCostumeID;
     }
 }

@@ -16,8 +16,6 @@ public class PlatformNodeLine : PlatformNode
         controls[1] = controls[0] + transform.InverseTransformVector(worldForward.normalized * length);
 
         normals[0] = transform.InverseTransformVector(worldUp);
-
-        Setup();
     }
 
     protected override Vector3 CalculatePosition(float t)

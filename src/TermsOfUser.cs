@@ -1,6 +1,5 @@
 using tangent.gamelib.localization;
 using tangent.tomrun.billing;
-using tangent.tomrun.effect;
 using tangent.tomrun.item;
 using tangent.tomrun.ui;
 using tangent.tomrun.ui.popup;

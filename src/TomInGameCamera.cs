@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using tangent.tomrun.effects;
 
 public class TomInGameCamera : MonoBehaviour
 {

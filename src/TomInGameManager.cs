@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using tangent.tomrun;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.resource;
 using tangent.tomrun.sound;
 using tangent.tomrun.ui.game;
 using tangent.tomrun.ui;
-using com.branolin.voice;
 using tangent.tomrun.ui.lobby;
 
 public class TomInGameManager : InGameManager
@@ -205,7 +205,7 @@ public class TomInGameManager : InGameManager
 			if(m_megaHeadStartItemEndTime != 0 && m_megaHeadStartItemEndTime <= Time.time) {
 				m_megaHeadStartItemEndTime = 0;
 				m_megaHeadUseCount = 0;
-				OnExpireRunningItem((int)ITEM_PREDEFINED_ID.PUP_MEGA_HEAD_START);
+				OnExpireRunningItem((int)ITEM_PREDEFINED_ID.T_MEGA_HEAD_START);
 			}
 			
 			// Run time does not accumulate while the gold pocket is active.
@@ -329,14 +329,14 @@ public class TomInGameManager : InGameManager
 		GameObject newModel = ResourceManager.Instance.AcquireGameCharacterModel(this, MyInfo.Instance.CurrentCharacterID, MyInfo.Instance.CurrentCostumeID);
 		m_runner.InitModel(newModel, MyInfo.Instance.CurrentCharacterID, MyInfo.Instance.CurrentCostumeID, null);
 
-		GameObject newVehicle = ResourceManager.Instance.AcquireGameVehicleModel(this, MyInfo.Instance.CurrentVehicleID);
+		GameObject newVehicle = ResourceManager.Instance.AcquireGameVehicleModel(this, MyInfo.Instance.CurrentVehicleID, 0);
 		// The vehicle ability flags are reset to off each time the runner is initialised; nothing
 		// shown here sets them back on.
 		m_vehicleCanSuperJump = false;
 		m_vehicleCanDoubleJujmp = false;
 		m_vehicleCanGlide = false;
 		m_vehicleTrailType = 0;
-		VehicleInventory.VehicleState vstate = VehicleInventory.Instance.GetVehicleState(MyInfo.Instance.CurrentVehicleID);
+		VehicleState vstate = VehicleInventory.Instance.GetVehicleState(MyInfo.Instance.CurrentVehicleID);
 		m_runner.InitBoard(newVehicle);
 	}
 
@@ -405,7 +405,8 @@ public class TomInGameManager : InGameManager
 
 	public float OnGettingItem(int type) {
 		Debug.Log("TomInGameManager_OnGettingItem++++++++++++++++++");
-		return 0;
+		gameUIManager.ObtainItem(type);
+		return RunningItemValidity(type) ? RunningItemDuration(type) : 0;
 	}
 
 	public void OnGettingLetter() {
@@ -457,7 +458,7 @@ public class TomInGameManager : InGameManager
 		Debug.Log("TomInGameManager_CancelRide++++++++++++++++++");
 		// Cancelling a ride also cancels the broomstick running item in the UI before the board is
 		// dismounted.
-		gameUIManager.CancelRunningItem((int)ITEM_PREDEFINED_ID.PUP_MAGIC_BROOMSTICK);
+		gameUIManager.CancelRunningItem((int)ITEM_PREDEFINED_ID.T_USE_RIDE);
 		m_runner.RideBoard(false);
 	}
 
@@ -552,20 +553,29 @@ public class TomInGameManager : InGameManager
 		}
 	}
 
+	// Buses carry no type of their own; every other obstacle counts as a hurdle.
+	private USERTASK_ACTION_TARGET_TYPE Convert(TomInGameObject.TYPE type) {
+		return type == TomInGameObject.TYPE.None ? USERTASK_ACTION_TARGET_TYPE.AT_BUS : USERTASK_ACTION_TARGET_TYPE.AT_HURDLE;
+	}
+
 	public void NotifyTaskManager_OnJump(float x) {
 		Debug.Log("TomInGameManager_NotifyTaskManager_OnJump++++++++++++++++++");
+		taskManager.OnJump(Convert(x));
 	}
 
 	public void NotifyTaskManager_OnJumpOver(TomInGameObject.TYPE type) {
 		Debug.Log("TomInGameManager_NotifyTaskManager_OnJumpOver++++++++++++++++++");
+		taskManager.OnJumpOver(Convert(type));
 	}
 
 	public void NotifyTaskManager_OnRoll(float x) {
 		Debug.Log("TomInGameManager_NotifyTaskManager_OnRoll++++++++++++++++++");
+		taskManager.OnRoll(Convert(x));
 	}
 
 	public void NotifyTaskManager_OnBump(float x, TomInGameObject.TYPE type) {
 		Debug.Log("TomInGameManager_NotifyTaskManager_OnBump++++++++++++++++++");
+		taskManager.OnBump(Convert(x), Convert(type));
 	}
 
 	public void OnTagged(Vector3 platformPos) {

@@ -1,4 +1,5 @@
 using System;
+using tangent.tomrun.data;
 
 namespace tangent.tomrun {
 public class MissionManager {
@@ -84,9 +85,9 @@ public class MissionManager {
     /// </summary>
     public BUY_RESULT_TYPE SkipMission( Mission _mission, Action callBack = null)
     {
-        // The mission must belong to the current set at its own Index and still be PROGRESSING, so
+        // The mission must belong to the current set at its own Index and still be IN_PROGRESS, so
         // a stale mission from an earlier set is rejected.
-        if( m_currentMissionSet == null|| _mission == null || m_currentMissionSet.MissionList[_mission.Index] != _mission || _mission.State != tangent.gamelib.usertask.UserTask.STATE_TYPE.PROGRESSING )
+        if( m_currentMissionSet == null|| _mission == null || m_currentMissionSet.MissionList[_mission.Index] != _mission || _mission.State != tangent.gamelib.usertask.UserTask.STATE_TYPE.IN_PROGRESS )
         {
             return BUY_RESULT_TYPE.FAIL_INVALID_ARGUMENT;
         }

@@ -1,6 +1,7 @@
 using System;
 
 using tangent.gamelib.usertask;
+using tangent.tomrun.data;
 
 namespace tangent.tomrun {
 /// <summary>
@@ -76,7 +77,7 @@ internal class MissionSerializer {
         for( int i=0; i<missionList.Length; i++ )
         {
             Mission mission = missionList[i];
-            UserTask.STATE_TYPE eState = UserTask.STATE_TYPE.PROGRESSING;
+            UserTask.STATE_TYPE eState = UserTask.STATE_TYPE.IN_PROGRESS;
             long lProgressCount = progressArray[i];
             // Progress at or above CompleteCount is clamped and marked complete, so a lowered
             // target still counts as done.

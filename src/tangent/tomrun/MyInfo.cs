@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 
 using tangent.tomrun.item;
+using tangent.tomrun.data;
 
 namespace tangent.tomrun {
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using tangent.gamelib.usertask;
-using tangent.tomrun.util;
 
 namespace tangent.tomrun.data
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using tangent.tomrun.data;
-using tangent.tomrun.network;
 
 namespace tangent.tomrun.data
 {

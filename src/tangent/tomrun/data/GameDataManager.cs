@@ -250,7 +250,7 @@ namespace tangent.tomrun.data
 
 			m_objRunningData.AddCoin(nAddCoin);
 
-			UserTaskManager.Instance.OnObtainItem(ITEM_CATEGORY_TYPE.COIN, nAddCoin);
+			UserTaskManager.Instance.OnObtainItem((int)ITEM_PREDEFINED_ID.COIN, nAddCoin);
 
 			// State 17 is checked after the coin is added. Only coins gathered while it is VALID
 			// count toward the vacuum-cleaner task.

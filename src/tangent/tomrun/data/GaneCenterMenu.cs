@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NorteRa.Util;
-using tangent.tomrun.pattern.pool;
-using tangent.tomrun.ui.character;
 using tangent.tomrun.data;
 using tangent.gamelib.localization;
-using NorteRa.Resolution;
 
 namespace tangent.tomrun.data
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using tangent.gamelib.data;
 using tangent.tomrun.item;
 
 namespace tangent.tomrun.data

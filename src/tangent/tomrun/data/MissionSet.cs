@@ -109,7 +109,7 @@ namespace tangent.tomrun.data
             m_completeCount = 0;
             for (int i = 0; i < MISSION_COUNT_PER_SET; ++i)
             {
-                m_missionList[i].UpdateState(0, Mission.STATE_TYPE.ON_PROGRESS);
+                m_missionList[i].UpdateState(0, Mission.STATE_TYPE.IN_PROGRESS);
             }
         }
 
@@ -121,7 +121,7 @@ namespace tangent.tomrun.data
         {
             Mission mission = m_missionList[_index];
 
-            if(mission.State == Mission.STATE_TYPE.ON_PROGRESS)
+            if(mission.State == Mission.STATE_TYPE.IN_PROGRESS)
             {
                 mission.UpdateState(mission.CompleteCount, Mission.STATE_TYPE.COMPLETE);
                 // Progress is reported with the full target count so listeners see the mission as
@@ -148,7 +148,7 @@ namespace tangent.tomrun.data
             // Completed missions are skipped, so one event cannot complete the same mission twice.
             for (int i = 0; i < MISSION_COUNT_PER_SET; ++i)
             {
-                if(m_missionList[i].State == Mission.STATE_TYPE.ON_PROGRESS)
+                if(m_missionList[i].State == Mission.STATE_TYPE.IN_PROGRESS)
                 {
                     long progressValue = m_missionList[i].OnProgressEvent(_eventType, _itemID, _count, _resetEventType);
                     // A zero return means the event did not match this mission, so nothing is

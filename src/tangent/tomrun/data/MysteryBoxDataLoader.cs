@@ -2,16 +2,16 @@ using tangent.tomrun.item;
 
 namespace tangent.tomrun.data {
 /// <summary>
-/// Field names must match the CSV column headers. The two weights are the chances for a normal open
+/// Property names must match the CSV column headers. The two weights are the chances for a normal open
 /// and an ad open.
 /// </summary>
 public class MysteryBoxItemData : CSV2ClassBase
 {
-    public readonly string ItemID;
-    public readonly int CountMax;
-    public readonly int CountMin;
-    public readonly int Weight_COMMON;
-    public readonly int Weight_AD;
+    public string ItemID { get; private set; }
+    public int CountMax { get; private set; }
+    public int CountMin { get; private set; }
+    public int Weight_COMMON { get; private set; }
+    public int Weight_AD { get; private set; }
 }
 
 /// <summary>
@@ -27,7 +27,6 @@ public class MysteryBoxDataLoader : DataLoader
 
     public void DataClear( )
     {
-        MysteryBoxDataManager.Instance.DataClear();
     }
 
     public void SetData(string strCSV)

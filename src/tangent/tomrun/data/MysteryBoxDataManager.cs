@@ -94,7 +94,7 @@ namespace tangent.tomrun.data
 				m_listWeightSum = new List<int>();
 				m_dicWeightIndexList = new Dictionary<int, List<MysteryBoxWeightIndex>>();
 
-				// Each enum member name must match a field named Weight_<NAME> on
+				// Each enum member name must match a property named Weight_<NAME> on
 				// MysteryBoxItemData, e.g. COMMON reads Weight_COMMON.
 				string[] arrMysteryType = System.Enum.GetNames(typeMysteryBoxType);
 
@@ -108,7 +108,7 @@ namespace tangent.tomrun.data
 					// order.
 					int nInnerType = (int)System.Enum.Parse(typeMysteryBoxType, strInnerMysteryType);
 					string strConvert = string.Format("Weight_{0}", strInnerMysteryType);
-					FieldInfo fieldInfo = typeof(MysteryBoxItemData).GetField(strConvert);
+					PropertyInfo fieldInfo = typeof(MysteryBoxItemData).GetProperty(strConvert);
 
 					foreach (MysteryBoxItemData itemInfo in _arrMysteryBoxItemData)
 					{

@@ -22,6 +22,11 @@ namespace tangent.tomrun.data
 		#endregion
 
 		#region property
+		public string Key
+		{
+			get { return m_strKey; }
+		}
+
 		protected bool IsDirty
 		{
 			get { return m_bDirty; }

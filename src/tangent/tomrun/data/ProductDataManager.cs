@@ -409,7 +409,7 @@ namespace tangent.tomrun.data
             Inventory.Instance.AddItem(nItemID, nCount);
 
             //common종 뽑기는 개별 구매로도 충전되어야 함.
-            if (nItemID == (int)ITEM_PREDEFINED_ID.COMMON_MYSTERY_BOX)
+            if (nItemID == (int)ITEM_PREDEFINED_ID.T_RANDOM_BOX)
             { 
                 MysteryBoxManager.Instance.PushMysteryBox(MysteryBoxManager.MysteryBoxType.COMMON);
             }

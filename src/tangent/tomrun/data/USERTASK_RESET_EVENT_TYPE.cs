@@ -12,6 +12,7 @@ namespace tangent.tomrun.data
 		/// <summary>
 		/// START_RUNNING, OBTAIN_COIN and OBTAIN_ITEM are 1, 2 and 4, separate bits; MAX is 8.
 		/// </summary>
-		MAX = 8
+		MAX = 8,
+		OBTAIN_COIN_OR_GEM = OBTAIN_COIN | OBTAIN_ITEM
 	}
 }

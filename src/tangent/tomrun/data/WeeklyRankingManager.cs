@@ -1,4 +1,3 @@
-using tangent.tomrun.sheet;
 
 namespace tangent.tomrun.data
 {

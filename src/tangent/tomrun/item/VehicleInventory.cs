@@ -195,11 +195,10 @@ namespace tangent.tomrun.item
             // null and the loop below throws.
             VehicleItemListJsonObj jsonObj = JsonMapper.ToObject<VehicleItemListJsonObj>(strVehicleList);
 
-            // Only each entry's ID is read back; AddVehicle builds a fresh state through Init, so
-            // the saved optPList and optAList are not applied on load.
+            // AddVehicle builds each state through Init; the saved options are applied over it.
             foreach (VehicleItemJsonObj jsonItem in jsonObj.VehicleList)
             {
-                AddVehicle(jsonItem.ID, false);
+                AddVehicle(jsonItem.ID, false).InitFromPlayerPref(jsonItem);
             }
         }
 

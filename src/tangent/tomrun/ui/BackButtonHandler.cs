@@ -36,6 +36,9 @@ public class BackButtonHandler : MonoBehaviour {
 
 	void Update()
 	{
+		// The Android back key arrives as Escape.
+		if (Input.GetKeyDown(KeyCode.Escape))
+			Back();
 	}
 
 	public void DataClear()

@@ -7,7 +7,6 @@ using tangent.tomrun.ui.game.countdown;
 using tangent.tomrun.ui.game.pause;
 using tangent.tomrun.ui.game.running;
 using tangent.tomrun.ui.game.result;
-using tangent.tomrun.info;
 using UnityEngine.UI;
 using System.Collections;
 
@@ -212,7 +211,8 @@ namespace tangent.tomrun.ui.game
 			if (nID == (int)ITEM_PREDEFINED_ID.INVINCIBLE_RUN ||
 				nID == (int)ITEM_PREDEFINED_ID.COIN_2X_OBTAIN ||
 				nID == (int)ITEM_PREDEFINED_ID.COIN_3X_OBTAIN ||
-				nID == (int)ITEM_PREDEFINED_ID.MAGNETIZED_FOR_COIN)
+				nID == (int)ITEM_PREDEFINED_ID.MAGNETIZED_FOR_COIN ||
+				(nID >= Item.GetInstantItemStartIndex() && nID < Item.GetInstantItemStartIndex() + Item.GetInstantItemCount()))
 			{
 				GameDataManager.Instance.ObtainRunningItem(nID);
 			}
@@ -220,11 +220,11 @@ namespace tangent.tomrun.ui.game
 			{
 				Inventory.Instance.AddItem(nID);
 			}
-            else if (nID == (int)ITEM_PREDEFINED_ID.MYSEARYBOX)
+            else if (nID == (int)ITEM_PREDEFINED_ID.T_RANDOM_BOX)
             {
                 MysteryBoxManager.Instance.PushMysteryBox(MysteryBoxManager.MysteryBoxType.COMMON);
             }
-            else if (nID == (int)ITEM_PREDEFINED_ID.WEEKLYEVENT_ITEM)
+            else if (nID == (int)ITEM_PREDEFINED_ID.WEEKLY_EVENT_ITEM)
             {
                 WeeklyEventManager.Instance.ObtainItem();
             }
@@ -280,6 +280,7 @@ namespace tangent.tomrun.ui.game
         public void ObtainLetter()
         {
             Debug.Log("GameUIManager_ObtainLetter============");
+            DailyMissionDataManager.Instance.ObtainOneLetter();
         }
 
 		/// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameLib;
 using tangent.tomrun.item;
-using BasicTools.ButtonInspector;
 using tangent.gamelib.localization;
 using tangent.tomrun.ui.popup;
 using tangent.tomrun.data;

@@ -137,7 +137,7 @@ namespace tangent.tomrun.ui.lobby
 	public class TabWindow : MonoBehaviour {
 		public TabButton i_objTabButton;
 		public List< GameObject > i_listEnableTogetherObject;
-		protected bool azf;
+		protected bool m_bInit;
 		protected bool m_bOpen;
 
 

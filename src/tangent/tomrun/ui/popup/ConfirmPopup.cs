@@ -3,7 +3,6 @@ using tangent.tomrun.ui.game.running;
 using UnityEngine.UI;
 using tangent.gamelib;
 using tangent.gamelib.localization;
-using tangent.gamelib.point;
 
 namespace tangent.tomrun.ui.popup
 {

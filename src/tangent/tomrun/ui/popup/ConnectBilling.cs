@@ -1,5 +1,4 @@
 using UnityEngine;
-using tangent.tomrun.model.store;
 
 namespace tangent.tomrun.ui.popup
 {

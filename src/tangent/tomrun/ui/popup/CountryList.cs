@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using tangent.tomrun.data;
 using tangent.tomrun.ui.lobby;
 using tangent.tomrun.ui;
-using tangent.gamelib.input;
 
 namespace tangent.tomrun.ui.popup
 {

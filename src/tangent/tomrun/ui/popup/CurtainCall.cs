@@ -1,5 +1,4 @@
 using tangent.tomrun.data;
-using tangent.tomrun.scene;
 using UnityEngine;
 using System.Collections;
 using tangent.gamelib.localization;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using tangent.gamelib;
-using tangent.gamelib.data.cache;
 using tangent.gamelib.localization;
 using tangent.tomrun.data;
 using tangent.tomrun.item;

@@ -1,11 +1,8 @@
 using tangent.gamelib;
 using tangent.gamelib.localization;
-using tangent.gamelib.sound;
-using tangent.gamelib.user;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.sound;
-using tangent.tomrun.user;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,10 +2,8 @@ using tangent.gamelib;
 using tangent.gamelib.util;
 using tangent.gamelib.localization;
 using tangent.tomrun.data;
-using tangent.tomrun.server;
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.tomrun.info;
 
 namespace tangent.tomrun.ui.game.result
 {

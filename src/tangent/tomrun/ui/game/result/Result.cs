@@ -1,6 +1,5 @@
 using tangent.gamelib;
 using tangent.tomrun.data;
-using tangent.tomrun.info;
 using tangent.tomrun.item;
 using tangent.tomrun.sound;
 using tangent.tomrun.ui.lobby.character_setting;

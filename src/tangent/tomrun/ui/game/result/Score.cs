@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using tangent.tomrun.sound;
 using tangent.tomrun.data;
-using tangent.tomrun.utils;
 using tangent.tomrun.item;
-using SimpleFramework;
 
 namespace tangent.tomrun.ui.game.result
 {

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using tangent.tomrun.utils;
 using tangent.tomrun.sound;
 using tangent.tomrun.item;
 using LitJson;
-using tangent.tomrun.item.granted.set3;
 
 namespace tangent.tomrun.ui.game.running
 {

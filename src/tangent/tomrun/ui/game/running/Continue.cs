@@ -4,13 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using tangent.tomrun.item;
 using tangent.tomrun.ui.popup;
-using tangent.gamelib.audio;
 using tangent.gamelib.localization;
-using tangent.gamelib.mobile.usermediaInfo;
-using tangent.gamelib.advertisement;
 using tangent.tomrun.ui;
 using tangent.tomrun.data;
-using tangent.tomrun.input;
 
 namespace tangent.tomrun.ui.game.running {
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.tomrun.character;
-using tangent.tomrun.utils;
 using tangent.tomrun.sound;
-using tangent.tomrun.item.granted.set3;
 
 namespace tangent.tomrun.ui.game.running
 {

@@ -40,7 +40,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
         {
             if (m_currentVehicleData != null)
             {
-                if (m_currentVehicleData.GetOption().SkillType != VehicleSkillType.NONE)
+                if (m_currentVehicleData.GetOption().SkillType != VehicleSkillType.Null)
                 {
                     i_objVehicleCurrentOptionIcon.gameObject.SetActive(true);
                     VehicleSkillType type = m_currentVehicleData.GetOption().SkillType;

@@ -21,7 +21,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             Transform tr = this.transform;
             GameObjectTool.RemoveAllChild(tr);
 
-            List<VehicleData> listData = VehicleDataManager.Instance.GetVehicleDataList();
+            VehicleData[] listData = VehicleDataManager.Instance.GetVehicleDataList();
             foreach (VehicleData item in listData)
             {
                 GameObject objWingToggleItem = GameObject.Instantiate<GameObject>(i_objWingToggleItem);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.ui.lobby;

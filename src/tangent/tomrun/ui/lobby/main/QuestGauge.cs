@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 using tangent.tomrun.item;
-using tangent.tomrun.ui.inventory;
 using tangent.tomrun.data;
 
 namespace tangent.tomrun.ui.lobby.main

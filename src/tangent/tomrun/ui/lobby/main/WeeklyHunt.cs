@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 using tangent.tomrun.data;
 
 namespace tangent.tomrun.ui.lobby.main

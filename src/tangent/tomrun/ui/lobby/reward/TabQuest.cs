@@ -11,13 +11,13 @@ namespace tangent.tomrun.ui.lobby.reward
 	    
 		void Awake ()
 		{
-			// m_bStringLoad comes from the base class; it keeps localized titles loaded once.
-			if(!m_bStringLoad)
+			// m_bInit comes from the base class; it keeps localized titles loaded once.
+			if(!m_bInit)
 			{
 				i_txtTitle.text = LocalizationManager.Instance.GetPhrase("UI", "QUEST_TITLE").Text;
 				i_txtDailyQuest.text = LocalizationManager.Instance.GetPhrase("UI", "QUEST_DAILY_QUEST").Text;
 				
-				m_bStringLoad = true;
+				m_bInit = true;
 			}
 		}
 	}

@@ -4,8 +4,6 @@ using tangent.tomrun.data;
 using tangent.tomrun.item;
 using tangent.tomrun.resource;
 using tangent.gamelib.localization;
-using NorteRa.Analytics;
-using NorteRa.Util;
 
 namespace tangent.tomrun.ui.lobby.store
 {
@@ -75,7 +73,7 @@ namespace tangent.tomrun.ui.lobby.store
         public void OnPurchaseResult(BUY_RESULT_TYPE eResultType)
         {
             // A successful purchase equips the toy at once, before the parent's result handling.
-            if (eResultType == BUY_RESULT_TYPE.SUCESS)
+            if (eResultType == BUY_RESULT_TYPE.SUCCESS)
             {
                 OnSelect_Dogtoy();
             }

@@ -43,7 +43,7 @@ namespace tangent.tomrun.ui.lobby.store
         {
             string strState = string.Empty;
 
-            if (m_objProductData.ItemData.ID == (int)ITEM_PREDEFINED_ID.RANDOM_BOX)
+            if (m_objProductData.ItemData.ID == (int)ITEM_PREDEFINED_ID.T_RANDOM_BOX)
             {
                 //랜덤상자의 경우
                 strState = LocalizationManager.Instance.GetPhrase("UI", "SHOP_ITEM_DESCRIPTION_RANDOM_BOX").Text;

@@ -27,9 +27,9 @@ namespace tangent.tomrun.ui.lobby.store
         public void SetData(Mission objSubMission)
         {
             m_objSubMission = objSubMission;
-            // Skip item ids are laid out consecutively from SKIP_SUBMISSION_GRADE_A by mission
-            // index, e.g. index 2 uses GRADE_A + 2.
-            int nItemID = (int)ITEM_PREDEFINED_ID.SKIP_SUBMISSION_GRADE_A + objSubMission.Index;
+            // Skip item ids are laid out consecutively from T_SKIP_MISSION_1 by mission
+            // index, e.g. index 2 uses T_SKIP_MISSION_1 + 2.
+            int nItemID = (int)ITEM_PREDEFINED_ID.T_SKIP_MISSION_1 + objSubMission.Index;
             string strName = ItemDataManager.Instance.GetById(nItemID).DisplayString;
             string strState = objSubMission.DisplayString;
             // The skip currency type doubles as the icon id for the payment image.

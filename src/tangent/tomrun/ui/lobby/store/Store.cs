@@ -2,7 +2,6 @@ using UnityEngine;
 
 using tangent.tomrun;
 using tangent.tomrun.ui;
-using tangent.tomrun.system;
 using tangent.gamelib;
 using tangent.gamelib.localization;
 using tangent.tomrun.ui.lobby;

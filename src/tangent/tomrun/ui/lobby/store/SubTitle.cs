@@ -1,6 +1,5 @@
 using tangent.tomrun;
 using tangent.tomrun.ui;
-using tangent.tomrun.system;
 using tangent.gamelib;
 using tangent.gamelib.localization;
 

@@ -51,11 +51,11 @@ namespace tangent.tomrun.ui.lobby.store
         protected override void OnOpen()
         {
             // A purchase completed outside the store is granted here, then the state is reset to
-            // CLOSE with id -1 so it is granted once.
-            if (SharedData.Instance.GetInAppPurchaseState() == SharedData.INAPP_PURCHASE_STATE.BUY)
+            // SaveSuccess with id -1 so it is granted once.
+            if (SharedData.Instance.GetInAppPurchaseState() == SharedData.InAppPurchaseState.PurchaseSuccess)
             {
                 ProductDataManager.Instance.AddProductToInventory(ProductDataManager.Instance.GetById(SharedData.Instance.GetInAppPurchaseId()));
-                SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)SharedData.INAPP_PURCHASE_STATE.CLOSE);
+                SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)SharedData.InAppPurchaseState.SaveSuccess);
 
                 ConfirmPopup.Instance.Open(string.Empty, LocalizationManager.Instance.GetPhrase("UI", "NOTIGY_INAPP_PURCHASE_SUCCESS").Text, null, ConfirmPopup.BUTTON_TYPE.OK, false, false);
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using tangent.gamelib;
 using tangent.gamelib.localization;
 using tangent.tomrun.item;
-using tangent.tomrun.misc;
 using tangent.tomrun.ui.popup;
 using tangent.tomrun.data;
 using UnityEngine;
