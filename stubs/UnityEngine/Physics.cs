@@ -55,10 +55,11 @@ namespace UnityEngine
         // The world box's corners, grown by pad on every side.
         void Box(float pad, out Vector3 lo, out Vector3 hi)
         {
-            Vector3 ax = transform.TransformVector(new Vector3(size.x * 0.5f, 0f, 0f));
-            Vector3 ay = transform.TransformVector(new Vector3(0f, size.y * 0.5f, 0f));
-            Vector3 az = transform.TransformVector(new Vector3(0f, 0f, size.z * 0.5f));
-            Vector3 c = transform.TransformPoint(center), e = new Vector3(
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Vector3 ax = m.MultiplyVector(new Vector3(size.x * 0.5f, 0f, 0f));
+            Vector3 ay = m.MultiplyVector(new Vector3(0f, size.y * 0.5f, 0f));
+            Vector3 az = m.MultiplyVector(new Vector3(0f, 0f, size.z * 0.5f));
+            Vector3 c = m.MultiplyPoint3x4(center), e = new Vector3(
                 Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x) + pad,
                 Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y) + pad,
                 Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z) + pad);
@@ -143,7 +144,7 @@ namespace UnityEngine
         {
             var list = new List<Collider>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
-                if (c.enabled && c.gameObject.activeInHierarchy) list.Add(c);
+                if (c.enabled) list.Add(c);
             return list;
         }
 
