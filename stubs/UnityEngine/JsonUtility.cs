@@ -30,16 +30,8 @@ namespace UnityEngine
             if (e.ValueKind != JsonValueKind.Object || type.IsPrimitive || type.IsEnum || type.IsArray)
                 return e.Deserialize(type, options);
             object obj = System.Activator.CreateInstance(type, true);
-            for (System.Type t = type; t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                    if (f.IsInitOnly || f.IsDefined(typeof(System.NonSerializedAttribute), false)) continue;
-                    JsonElement v;
-                    if (e.TryGetProperty(f.Name, out v)) f.SetValue(obj, Read(v, f.FieldType));
-                }
-            }
+            foreach (FieldInfo f in Serialization.Fields(type))
+                if (e.TryGetProperty(f.Name, out JsonElement v)) f.SetValue(obj, Read(v, f.FieldType));
             return obj;
         }
     }

@@ -112,33 +112,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform))
-            {
-                if (m_transform is RectTransform rt) return rt;
-                return ReplaceTransform(new RectTransform());
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, c);
             Engine.Refresh(c);
             return c;
-        }
-
-        // A GameObject gets a RectTransform in place of its Transform, as Unity does for UI objects.
-        RectTransform ReplaceTransform(RectTransform rt)
-        {
-            Transform old = m_transform;
-            rt.m_gameObject = this;
-            rt.m_localPosition = old.m_localPosition;
-            rt.m_localRotation = old.m_localRotation;
-            rt.m_localScale = old.m_localScale;
-            rt.m_parent = old.m_parent;
-            rt.m_children.AddRange(old.m_children);
-            foreach (Transform ch in rt.m_children) ch.m_parent = rt;
-            if (old.m_parent != null) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
-            m_components[m_components.IndexOf(old)] = rt;
-            m_transform = rt;
-            old.m_destroyed = true;
-            return rt;
         }
 
         public T GetComponent<T>()

@@ -3,8 +3,7 @@
 // from the enabled colliders on active objects at the moment of the call, on every layer (the scripts
 // pass no layer mask).
 // Shapes: a BoxCollider is the axis-aligned box that encloses it after its transform (position, scale
-// and rotation, so a rotated box counts as its enclosing axis-aligned box); a SphereCollider is Unity's
-// default sphere (radius 0.5 about its object) scaled by its transform's largest axis. A SphereCast
+// and rotation, so a rotated box counts as its enclosing axis-aligned box). A SphereCast
 // against a box treats the box grown by the radius on every side (square corners). A MeshCollider has
 // no geometry here and is never hit. As in Unity, a ray or cast that starts inside a collider does not
 // hit it, and triggers are hit.
@@ -96,36 +95,6 @@ namespace UnityEngine
         }
 
         internal override bool Overlaps(Vector3 p, float radius) => (ClosestPoint(p) - p).sqrMagnitude <= radius * radius;
-    }
-
-    public class SphereCollider : Collider
-    {
-        float WorldRadius => 0.5f * Math.Max(transform.TransformVector(Vector3.right).magnitude,
-            Math.Max(transform.TransformVector(Vector3.up).magnitude, transform.TransformVector(Vector3.forward).magnitude));
-
-        internal override bool Cast(Vector3 o, Vector3 d, float radius, out float t)
-        {
-            float r = WorldRadius + radius;
-            Vector3 oc = o - transform.position;
-            float b = Vector3.Dot(oc, d), c = oc.sqrMagnitude - r * r, disc = b * b - c;
-            t = 0f;
-            if (c < 0f || b > 0f || disc < 0f) return false;
-            t = -b - MathF.Sqrt(disc);
-            return true;
-        }
-
-        internal override Vector3 ClosestPoint(Vector3 p)
-        {
-            Vector3 c = transform.position, v = p - c;
-            float r = WorldRadius;
-            return v.sqrMagnitude <= r * r ? p : c + v.normalized * r;
-        }
-
-        internal override bool Overlaps(Vector3 p, float radius)
-        {
-            float r = WorldRadius + radius;
-            return (p - transform.position).sqrMagnitude <= r * r;
-        }
     }
 
     public class MeshCollider : Collider

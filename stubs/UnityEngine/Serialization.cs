@@ -74,7 +74,7 @@ namespace UnityEngine
         }
 
         // The fields that Unity would serialise: the engine's own bookkeeping (Object..MonoBehaviour) is left out.
-        static IEnumerable<FieldInfo> Fields(Type type)
+        internal static IEnumerable<FieldInfo> Fields(Type type)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component)
                  && t != typeof(Transform) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
