@@ -69,9 +69,9 @@ public class TomRunnerController : TomInGameObject
     public Vector3 gravity = -Vector3.up;
     public bool IsGoldPocket;
     public bool isDead;
-    public bool isGoingDown;
+    public bool isGoingDown { get { return m_velocityY < 0f; } }
     public bool isGrounded = true;
-    public bool isOnTheGround = true;
+    public bool isOnTheGround { get { return isGrounded && m_footholdObject == null; } }
     public bool isTouchDelay;
     public bool running;
     // how far the friend keeps ahead of the player's runner
@@ -220,8 +220,7 @@ public class TomRunnerController : TomInGameObject
         m_taggedFriend = null;
         isDead = false;
         running = false;
-        isGrounded = isOnTheGround = true;
-        isGoingDown = false;
+        isGrounded = true;
         RideBoard(false);
         moveSpeed = GetSpeed(0f);
         speedRatio = 1f;
@@ -806,7 +805,7 @@ public class TomRunnerController : TomInGameObject
         {
             platformPos.y = Mathf.MoveTowards(platformPos.y, TomInGameConfig.config.jetpackJumpHeight, flyRiseSpeed * dt);
             m_velocityY = 0f;
-            isGrounded = isOnTheGround = isGoingDown = false;
+            isGrounded = false;
             m_footholdObject = null;
             return;
         }
@@ -828,8 +827,6 @@ public class TomRunnerController : TomInGameObject
         }
 
         platformPos.y = y;
-        isGoingDown = m_velocityY < 0f;
-        isOnTheGround = isGrounded && foothold == null;
         m_footholdObject = isGrounded ? foothold : null;
     }
 
