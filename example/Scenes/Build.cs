@@ -35,13 +35,19 @@ namespace Example
         public static Button Btn(string name, UnityEngine.Object parent, Component target, string method, object arg = null, bool active = true)
         {
             Button b = Add<Button>(name, parent, active);
-            OnClick c = b.gameObject.AddComponent<OnClick>();
+            Listen(b.gameObject, target, method, arg);
+            return b;
+        }
+
+        /// <summary>Has a click on go call target's method (no argument, or arg: an object, an int or a bool).</summary>
+        public static void Listen(GameObject go, Component target, string method, object arg = null)
+        {
+            OnClick c = go.AddComponent<OnClick>();
             c.target = target;
             c.method = method;
             c.obj = arg as UnityEngine.Object;
             c.hasObj = c.obj != null;
             c.arg = arg == null || arg is UnityEngine.Object ? null : arg.ToString();
-            return b;
         }
 
         /// <summary>A prefab (asset) root; build its children under it before adding components.</summary>

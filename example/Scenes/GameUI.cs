@@ -79,8 +79,9 @@ namespace Example
             B.Btn("Button_Play", resultUI, result, "OnClick_Play");
             B.Btn("Button_RewardAd", resultUI, result, "OnClick_AdRewardVideo");
             B.Btn("Button_Me", resultUI, result, "OnClick_Me", s_character);
-            B.Btn("Button_Shop", resultUI, result, "OnClick_Shop", s_popup.GetComponentInChildren<tangent.tomrun.ui.lobby.store.Store>(true));
-            B.Btn("Button_Store", resultUI, result, "OnClick_Store", s_popup.GetComponentInChildren<tangent.tomrun.ui.lobby.store.Store>(true));
+            tangent.tomrun.ui.lobby.store.Store store = s_popup.GetComponent<PopupManager>().i_objStore;
+            B.Btn("Button_Shop", resultUI, result, "OnClick_Shop", store);
+            B.Btn("Button_Store", resultUI, result, "OnClick_Store", store);
             return touch;
         }
     }

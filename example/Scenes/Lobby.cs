@@ -156,11 +156,7 @@ namespace Example
         static GameObject ToggleRow<T>(string name, Component owner, string method) where T : MonoBehaviour
         {
             GameObject row = B.Prefab(name);
-            OnClick click = row.AddComponent<OnClick>();
-            click.target = owner;
-            click.method = method;
-            click.obj = row;
-            click.hasObj = true;
+            B.Listen(row, owner, method, row);
             Set(row.AddComponent<T>(), "i_objToggle", row.AddComponent<Toggle>());
             return row;
         }

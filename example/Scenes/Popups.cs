@@ -160,8 +160,7 @@ namespace Example
         static GameObject ProductRow<T>(string name) where T : ProductItem
         {
             GameObject row = B.Prefab(name);
-            Button buy = B.Btn("Button_Purchase", row, null, "OnClick_Purchase");
-            buy.GetComponent<OnClick>().target = row.AddComponent<T>();
+            B.Btn("Button_Purchase", row, row.AddComponent<T>(), "OnClick_Purchase");
             return row;
         }
 

@@ -90,11 +90,9 @@ namespace Example
         /// <summary>A blank flag sprite for each country code of the country table.</summary>
         static Sprite[] CountryFlags()
         {
-            var flags = new System.Collections.Generic.List<Sprite>();
-            string[] lines = ((TextAsset)Resources.Load("StringData/110851459")).text.Trim().Replace("\r", "").Split('\n');
-            for (int i = 1; i < lines.Length; i++)
-                if (lines[i].Contains(',')) flags.Add(new Sprite { name = lines[i].Split(',')[0] });
-            return flags.ToArray();
+            var table = new CSV2Class<DisplayStringCSV>();
+            table.Load(((TextAsset)Resources.Load("StringData/110851459")).text);
+            return table.All.ConvertAll(row => new Sprite { name = row.ID }).ToArray();
         }
     }
 }

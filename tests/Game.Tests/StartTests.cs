@@ -14,7 +14,7 @@ public class StartTests : Fresh
     {
         Scenes.Start(prefs);
         Engine.LoadScene(Scenes.First);
-        Assert.True(Engine.RunUntil(() => InGameManager.Instance != null && InGameManager.Instance.GetState() == InGameManager.STATE.LOBBY, 30), "lobby");
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby");
     }
 
     internal static string Play(params string[] lines)
@@ -53,7 +53,7 @@ public class StartTests : Fresh
         Assert.Equal("Restart", Engine.ActiveScene);
         Engine.Step();
         Assert.True(global == null && UIManager.Instance == null, "cleared");
-        Assert.True(Engine.RunUntil(() => InGameManager.Instance != null && InGameManager.Instance.GetState() == InGameManager.STATE.LOBBY, 30), "lobby again");
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby again");
         Assert.Equal(costumes, tangent.tomrun.data.CostumeDataManager.Instance.GetCostumeDataByCharacterID(0).Count); // replaced, not added to
         Assert.NotNull(tangent.tomrun.data.MysteryBoxDataManager.Instance.PickReward(ITEM_PREDEFINED_ID.T_RANDOM_BOX, 0)); // the second box's clear leaves the first
         Assert.Empty(Engine.Exceptions);
@@ -78,6 +78,8 @@ public class StartTests : Fresh
         Assert.True(Run.m_friend.gameObject.activeSelf && Run.m_friend.running);
         Assert.Empty(Engine.Exceptions);
     }
+
+    static bool InLobby() => InGameManager.Instance != null && InGameManager.Instance.GetState() == InGameManager.STATE.LOBBY;
 
     static bool Dead() => tangent.tomrun.ui.game.running.Continue.instance.gameObject.activeSelf;
 
@@ -422,7 +424,7 @@ public class StartTests : Fresh
             Assert.Equal(answer == "Button_Cancel", Engine.QuitRequested);
         }
         Assert.True(SharedData.Instance.isGDPRAgreed);
-        Assert.True(Engine.RunUntil(() => InGameManager.Instance != null && InGameManager.Instance.GetState() == InGameManager.STATE.LOBBY, 30), "lobby");
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby");
     }
 
     [Fact]
@@ -477,7 +479,7 @@ public class StartTests : Fresh
         Object.FindObjectOfType<tangent.tomrun.ui.popup.ConfirmPopup>().OnClick_OK(); // OK is hidden in this layout
         Object.FindObjectOfType<tangent.tomrun.ui.popup.ConfirmPopup>().OnClick_OK();
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Restart", 1), "restart");
-        Assert.True(Engine.RunUntil(() => InGameManager.Instance != null && InGameManager.Instance.GetState() == InGameManager.STATE.LOBBY, 30), "lobby again");
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby again");
         Assert.Equal(1234, Count(ITEM_PREDEFINED_ID.COIN));
     }
 
