@@ -30,20 +30,22 @@ namespace GooglePlayGames
 
 
         public ILocalUser localUser { get { return this; } }
-        // Signed in on this device session: Engine.Reset starts a new one (a fresh persistentDataPath).
-        private string m_signedInOn;
-        public bool authenticated { get { return m_signedInOn == Application.persistentDataPath; } }
+        // Signed in on this device session: Engine.Reset signs out.
+        private bool m_signedIn;
+        public bool authenticated { get { return m_signedIn; } }
+
+        internal static void Reset() { if (s_instance != null) s_instance.m_signedIn = false; }
 
         public void Authenticate(Action<bool> callback)
         {
-            m_signedInOn = Application.persistentDataPath;
+            m_signedIn = true;
             Debug.Log("[GPGS] signed in as the local player");
             callback?.Invoke(true);
         }
 
         public void SignOut()
         {
-            m_signedInOn = null;
+            m_signedIn = false;
             Debug.Log("[GPGS] signed out");
         }
 

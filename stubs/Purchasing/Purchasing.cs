@@ -131,13 +131,15 @@ namespace UnityEngine.Purchasing
     /// <summary>The store stand-in: controller and (no-op) Apple extensions.</summary>
     public class FakeStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        // Set for this engine session only: Engine.Reset starts a new one (a fresh persistentDataPath).
-        private static string s_payNextOn;
+        // Set for this engine session only: Engine.Reset clears it.
+        private static bool s_payNext;
         /// <summary>Transactions this store issued: transaction id → store product id.</summary>
         internal static readonly Dictionary<string, string> Issued = new Dictionary<string, string>();
 
         /// <summary>Test-only: makes the next purchase paid. Nothing else sets it.</summary>
-        public static void PayNextPurchase() { s_payNextOn = Application.persistentDataPath; }
+        public static void PayNextPurchase() { s_payNext = true; }
+
+        internal static void Reset() { s_payNext = false; }
 
         private readonly IStoreListener m_listener;
 
@@ -162,8 +164,8 @@ namespace UnityEngine.Purchasing
                 m_listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, productId)), PurchaseFailureReason.ProductUnavailable);
                 return;
             }
-            bool paid = s_payNextOn == Application.persistentDataPath;
-            s_payNextOn = null;
+            bool paid = s_payNext;
+            s_payNext = false;
             if (!paid)
             {
                 Debug.Log("[IAP] purchase of " + productId + ": unpaid");

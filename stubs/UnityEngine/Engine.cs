@@ -3,8 +3,8 @@
 //
 // Reset and frames
 //   Engine.Reset(string prefsPath = null)  destroys every object (no callbacks), forgets the active scene
-//       and pending loads/destroys/coroutines, resets Time, Input, Random (seed 0) and the settings below, and
-//       opens PlayerPrefs at prefsPath (loaded if the file exists; a fresh temp file when null). Scene
+//       and pending loads/destroys/coroutines, resets Time, Input, Random (seed 0), the settings below, the
+//       billing stand-in's paid purchase and the Play Games sign-in, and opens PlayerPrefs at prefsPath (loaded if the file exists; a fresh temp file when null). Scene
 //       builders and the stand-ins' own Java classes stay registered; Java classes that a host or test
 //       registered are forgotten. Call it at the start of each test.
 //   Engine.Step()                one frame: Time advances by FrameStep * Time.timeScale (unscaled time by
@@ -127,6 +127,8 @@ namespace UnityEngine
             Random.InitState(0);
             Input.Reset();
             Resources.Reset();
+            Purchasing.FakeStore.Reset();
+            GooglePlayGames.PlayGamesPlatform.Reset();
             QuitRequested = false;
             SystemLanguage = SystemLanguage.English;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
