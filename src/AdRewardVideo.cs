@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Rewarded videos through the game's ad SDK (com.asc.sdk.test.MainActivity). ShowIfPossible
-/// answers false at once when the SDK has no video; otherwise it has the SDK show one and answers
-/// when the SDK reports back by message (videoCallBack / videoCallBackFail, as to the lobby).
+/// answers false at once when the SDK has no video; otherwise it has the SDK show one, tagged with
+/// this object's name, and answers when the SDK reports back to this object by message
+/// (videoCallBack / videoCallBackFail, as to the lobby).
 /// </summary>
 public class AdRewardVideo : MonoBehaviour
 {
@@ -33,7 +34,7 @@ public class AdRewardVideo : MonoBehaviour
         }
 
         m_fnOnResult = fnOnResult;
-        new AndroidJavaClass(AD_SDK_CLASS).CallStatic<AndroidJavaObject>("GetInstance").Call("showVideo", "GameWin========");
+        new AndroidJavaClass(AD_SDK_CLASS).CallStatic<AndroidJavaObject>("GetInstance").Call("showVideo", gameObject.name);
     }
 
     public void videoCallBack()
@@ -48,7 +49,6 @@ public class AdRewardVideo : MonoBehaviour
 
     private void Answer(bool bWatched)
     {
-        // Only a video shown from here is answered; the lobby's own videos reach the lobby.
         Action<bool> fnOnResult = m_fnOnResult;
         m_fnOnResult = null;
         if (fnOnResult != null)

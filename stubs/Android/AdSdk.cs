@@ -1,13 +1,15 @@
 // Stand-in for the Java ad SDK class com.asc.sdk.test.MainActivity that the game calls through AndroidJavaClass:
 // static hasVideo() (a video is always ready) and GetInstance(); on the instance showVideo(tag) reports the
-// video watched as the SDK does, by sending "videoCallBack" (as UnitySendMessage does), here to every live
-// object: each script that has that method reacts; showBanner, hideBanner and showInters are logged.
+// video watched as the SDK does, by sending "videoCallBack" to one object (as UnitySendMessage does): the
+// active object named tag when there is one, else the SDK's own receiver, the object "UI" that holds the
+// lobby (LobbyUIManager) in scene Main; showBanner, hideBanner and showInters are logged.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
 internal class AdSdk : AndroidJavaHandler
 {
     public const string ClassName = "com.asc.sdk.test.MainActivity";
+    public const string Receiver = "UI";
 
 #pragma warning disable CA2255 // a stand-in library registering itself is the intended use here
     [ModuleInitializer]
@@ -30,8 +32,8 @@ internal class AdSdk : AndroidJavaHandler
         {
             case "showVideo":
                 Debug.Log("[Ads] video " + args[0] + " shown and watched");
-                foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
-                    go.SendMessage("videoCallBack", null, SendMessageOptions.DontRequireReceiver);
+                GameObject receiver = GameObject.Find((string)args[0]) ?? GameObject.Find(Receiver);
+                if (receiver != null) receiver.SendMessage("videoCallBack", null, SendMessageOptions.DontRequireReceiver);
                 return null;
             case "showBanner":
             case "hideBanner":

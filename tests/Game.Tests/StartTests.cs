@@ -265,11 +265,12 @@ public class StartTests : Fresh
         Assert.Equal(coins - 100, Count(ITEM_PREDEFINED_ID.COIN));
         Play("click Button_SkipCoin#0", "click Button_SkipAD", "wait 0.5");
         Assert.Equal(peanuts, Count(ITEM_PREDEFINED_ID.PEANUT)); // the skip's 1 taken, the set's 1 given
-        Assert.Equal(coins - 100 + 500 + 100, Count(ITEM_PREDEFINED_ID.COIN)); // the set's reward; the ad's lobby reward too
-        Play("click Button_Home", "wait 0.5");
+        Assert.Equal(coins - 100, Count(ITEM_PREDEFINED_ID.COIN)); // the ad skip pays no lobby reward
+        Assert.Contains("Lv.</color>2", Play("click Button_Home", "wait 0.5")); // the set's reward: the next score multiplier
         Engine.ApplicationPause(true); // the app goes to the background: everything is saved
         Assert.StartsWith("1,1,", PlayerPrefs.GetString("MissionProgress", ""));
-        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<tangent.tomrun.ui.popup.CompleteMissionSet>() != null, 20), "banner");
+        Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<tangent.tomrun.ui.popup.CompleteMissionSet>()?.i_txtMultiplier.text == "x2", 20), "banner");
+        Assert.Contains("Text_ScoreMultiplier: 02", Play("tap", "wait 1"));
     }
 
     [Fact]
@@ -369,12 +370,17 @@ public class StartTests : Fresh
     }
 
     [Fact]
-    public void Ads_WatchedVideoGrantsTheReward()
+    public void Ads_WatchedVideoGrantsItsCallersReward()
     {
         ToLobby();
         long coins = Count(ITEM_PREDEFINED_ID.COIN);
         Assert.Contains("i_txtAwardName:", Play("click Button_Free"));
         Assert.Equal(coins + 100, Count(ITEM_PREDEFINED_ID.COIN));
+        Play("click Button_Tap", "tap");
+        Assert.True(Engine.RunUntil(Dead, 120), "dead");
+        Play("wait 1", "click Button_RewardAd", "click Button_Tap");
+        Assert.Equal((coins + 100, 1L), (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT))); // the continue's reward alone
+        Assert.True(Engine.RunUntil(() => !Dead(), 20), "the continue's clock runs out");
     }
 
     [Fact]
@@ -454,6 +460,7 @@ public class StartTests : Fresh
             setting.OnClick_CheckProcess();
             for (int i = 0; i < 500 && Count(ITEM_PREDEFINED_ID.PEANUT) != 3; i++) { Engine.Step(); System.Threading.Thread.Sleep(10); } // real HTTP
             Assert.Equal(3, Count(ITEM_PREDEFINED_ID.PEANUT));
+            Assert.Contains("Text_Contents: 获得3个宝石", Play()); // the success text, not the not-enough one
         }
         setting.OnClick_Google();
         Assert.True(Social.localUser.authenticated);
