@@ -85,7 +85,7 @@ namespace Example
             : new[] { t }.Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))));
 
         static IEnumerable<Selectable> Clickable() => Visible().Select(t => t.GetComponent<Selectable>())
-            .Where(x => (x is Button || x is Toggle) && x.IsInteractable());
+            .Where(x => (x is Button || x is Toggle) && x.enabled && x.IsInteractable());
 
         static string Path(Transform t) => t == null ? "" : Path(t.parent) + "/" + t.name;
 

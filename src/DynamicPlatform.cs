@@ -257,7 +257,9 @@ public class DynamicPlatform : MonoBehaviour
 
     public PlatformNode GetNode(Vector3 pos)
     {
-        for (int i = 0; i < platformList.Count; i++)
+        // Newest first: where two nodes meet, the later one holds the point, so PlacePattern goes on to it
+        // instead of waiting at the end of the older one.
+        for (int i = platformList.Count - 1; i >= 0; i--)
         {
             PlatformNode node = platformList[i];
             if (node.Contains(pos))

@@ -129,10 +129,18 @@ public class TomInGameObject : MonoBehaviour
         m_destroying = true;
     }
 
+    /// <summary>
+    /// Back to the pool, with the pooled objects placed on this one (the builder parents items to their platform
+    /// node), children first; its own parts are not pooled, so the pool passes over them.
+    /// </summary>
     public void Despawn()
     {
         m_despawnTime = -1f;
-        DynamicPlatform.Instance.defaultPool.Despawn(transform);
+        TomInGameObject[] placed = GetComponentsInChildren<TomInGameObject>(true);
+        for (int i = placed.Length - 1; i >= 0; i--)
+        {
+            DynamicPlatform.Instance.defaultPool.Despawn(placed[i].transform);
+        }
     }
 
     public void Despawn(float delay)

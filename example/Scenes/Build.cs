@@ -50,8 +50,8 @@ namespace Example
             c.arg = arg == null || arg is UnityEngine.Object ? null : arg.ToString();
         }
 
-        /// <summary>A prefab (asset) root; build its children under it before adding components.</summary>
-        public static GameObject Prefab(string name) => Engine.NewPrefab(name);
+        /// <summary>A UI prefab (asset) root (RectTransform); build its children under it before adding components.</summary>
+        public static GameObject Prefab(string name) => Engine.NewPrefab(name, true);
     }
 
     /// <summary>The listener a scene gives a Button (or a Toggle, when it is switched on): it calls target.method.</summary>

@@ -37,7 +37,11 @@ namespace Example
             B.Add<FriendHPGauge>("FriendHPGauge", hud);
             InGameItemList items = running.i_objInGameItemList = B.Add<InGameItemList>("InGameItemList", hud);
             items.i_tfmGrid = B.Go("Grid", items).transform;
-            for (int i = 0; i < 6; i++) B.Add<InGameItem>("InGameItem" + i, items.i_tfmGrid, false);
+            for (int i = 0; i < 6; i++)
+            {
+                InGameItem slot = B.Add<InGameItem>("InGameItem" + i, items.i_tfmGrid, false);
+                slot.i_imgGauge = B.Add<Image>("Gauge", B.Go("GaugeHolder", slot));
+            }
             StartingPointItemList boosts = running.i_objStartingPointItemList = B.Add<StartingPointItemList>("StartingPointItemList", hud);
             boosts.i_tfmGrid = B.Add<GridLayoutGroup>("Grid", boosts).transform;
             GameObject boost = boosts.i_objItem = B.Prefab("StartingPointItem");

@@ -21,7 +21,7 @@ namespace Example
             B.Go("Pool_Default", null).AddComponent<SpawnPool>().poolName = "Default";
             SpawnPool effects = B.Go("Pool_Effect", null).AddComponent<SpawnPool>();
             effects.poolName = "Effect";
-            effects.CreatePrefabPool(new PrefabPool(B.Prefab("FX_GoldPocket_Coin_Explosion").transform));
+            effects.CreatePrefabPool(new PrefabPool(Engine.NewPrefab("FX_GoldPocket_Coin_Explosion").transform));
             B.Go("EffectManager", null).AddComponent<EffectManager>().effectPool = effects;
 
             GameObject world = B.Go("InGame", null);
@@ -31,6 +31,7 @@ namespace Example
             TomInGameInputManager input = manager.m_runner.gameObject.AddComponent<TomInGameInputManager>();
             manager.m_friend = B.Add<TomFriendController>("Friend", world);
             manager.m_friend.m_toyAnimator = B.Add<Animator>("Toy", manager.m_friend);
+            manager.i_objToyHolder = B.Go("ToyHolder", manager.m_friend.m_toyAnimator);
             GoldPocketController pocket = manager.m_runner.m_GoldPocketController = B.Add<GoldPocketController>("GoldPocket", manager.m_runner);
             var curve = new GoldPocketController.Bezier { points = new Transform[4] };
             for (int i = 0; i < 4; i++) curve.points[i] = B.Go("Point" + i, pocket).transform;

@@ -31,7 +31,8 @@
 //       (for a GameObject field the child itself; for an asset type such as Sprite a blank asset); a null
 //       array, List or string becomes empty, as Unity's deserialising leaves them.
 //   Engine.LoadScene(string name): loads at once (host use, outside a frame). Engine.ActiveScene: its name.
-//   Engine.NewPrefab(string name) -> GameObject: a prefab (asset) root: it and its children get no life
+//   Engine.NewPrefab(string name, bool ui = false) -> GameObject: a prefab (asset) root (with a RectTransform
+//       when ui, as a UI prefab has): it and its children get no life
 //       cycle, are not found by Find/FindObjectsOfType and survive scene loads; Object.Instantiate of it
 //       makes a live copy. Parent children to a prefab before adding components (or build inside a scene
 //       builder) so that no Awake runs on them.
@@ -261,9 +262,9 @@ namespace UnityEngine
                 if (!go.m_destroyed && go.m_transform.m_parent == null) RefreshTree(go);
         }
 
-        public static GameObject NewPrefab(string name)
+        public static GameObject NewPrefab(string name, bool ui = false)
         {
-            var go = new GameObject(name);
+            var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.m_assetRoot = true;
             return go;
         }

@@ -92,14 +92,17 @@ public class StartTests : Fresh
         Play("click Button_Use", "wait 0.1");
         Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_MEGA_HEAD_START));
         Assert.True(Run.m_runner.moveSpeed > 20f, "head start speed " + Run.m_runner.moveSpeed);
+        Assert.DoesNotContain("[Button_Use]", Play("wait 6")); // the bar slid out
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void Ride_DoubleTapConsumesARide()
     {
         ToLobby();
+        Assert.Contains("i_txtRemainCount: 0", Play("tap", "wait 1", "doubletap", "wait 0.1")); // no ride: the ride slot blinks
         Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 1);
-        Play("tap", "wait 1", "doubletap", "wait 0.1");
+        Play("wait 3", "doubletap", "wait 0.1");
         Assert.Equal(0, Count(ITEM_PREDEFINED_ID.T_USE_RIDE));
         Assert.Contains(Object.FindObjectsOfType<tangent.tomrun.ui.game.running.InGameItem>(), i => i.ID == (int)ITEM_PREDEFINED_ID.T_USE_RIDE);
     }
@@ -288,6 +291,16 @@ public class StartTests : Fresh
     }
 
     [Fact]
+    public void Track_ADespawnedSegmentTakesItsItemsBackToThePool()
+    {
+        ToLobby();
+        Play("tap", "wait 5");
+        Assert.NotEmpty(Object.FindObjectsOfType<TomInGameItemAlphabet>()); // the run's segments carry letters
+        Play("click Button_Pause", "click Button_Home", "wait 0.5");
+        Assert.Empty(Object.FindObjectsOfType<TomInGameItem>()); // the lobby's track, of the same segments, places none
+    }
+
+    [Fact]
     public void FreeCoins_GivenOnce_LinkOpened()
     {
         string prefs = TempPrefs();
@@ -378,8 +391,9 @@ public class StartTests : Fresh
         Assert.Equal(coins + 100, Count(ITEM_PREDEFINED_ID.COIN));
         Play("click Button_Tap", "tap");
         Assert.True(Engine.RunUntil(Dead, 120), "dead");
+        (long, long) before = (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT) + 1);
         Play("wait 1", "click Button_RewardAd", "click Button_Tap");
-        Assert.Equal((coins + 100, 1L), (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT))); // the continue's reward alone
+        Assert.Equal(before, (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT))); // the continue's reward alone
         Assert.True(Engine.RunUntil(() => !Dead(), 20), "the continue's clock runs out");
     }
 
