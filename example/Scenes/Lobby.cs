@@ -111,22 +111,22 @@ namespace Example
 
             TabSelectCharacter character = Tab<TabSelectCharacter>(cs, "Tab_Character", 0);
             MainCharacterList characters = character.i_objMainCharacterList = B.Add<MainCharacterList>("MainCharacterList", character);
-            characters.i_objMainCharacterItem = ToggleRow<MainCharacterItem>("MainCharacterItem", character, "OnChange_Character");
+            characters.i_objMainCharacterItem = ToggleRow<MainCharacterItem>("MainCharacterItem", characters, character, "OnChange_Character");
             character.i_objCostumeList = B.Add<PanelManager_Select>("CostumeList", character);
             character.i_objCostumeItem = SelectItem("CostumeItem");
             character.i_btnSelect = B.Btn("Button_Select", character, character, "OnClick_Select");
             character.i_txtSelect = B.Txt("Text", character.i_btnSelect);
             character.i_btnBuy = B.Btn("Button_Buy", character, character, "OnClick_Select", null, false);
             character.i_btnBuyLock = B.Btn("Button_BuyLock", character, character, "OnClick_Select", null, false);
-            Transform skins = B.Go("Skins", character).transform;
-            Set(character, "i_trfSkinHolder", skins);
+            ToggleGroup skins = B.Add<ToggleGroup>("Skins", character);
+            Set(character, "i_trfSkinHolder", skins.transform);
             var toggles = new Toggle[3];
-            for (int i = 0; i < toggles.Length; i++) toggles[i] = B.Btn("Toggle_Skin" + i, skins, character, "OnChange_DisplayCostume", i).gameObject.AddComponent<Toggle>();
+            for (int i = 0; i < toggles.Length; i++) (toggles[i] = B.Btn("Toggle_Skin" + i, skins, character, "OnChange_DisplayCostume", i).gameObject.AddComponent<Toggle>()).group = skins;
             Set(character, "i_skinToggles", toggles);
 
             TabSelectWing wing = Tab<TabSelectWing>(cs, "Tab_Wing", 1);
             wing.i_wingList = B.Add<WingList>("WingList", wing);
-            wing.i_wingList.i_objWingToggleItem = ToggleRow<WingToggleItem>("WingToggleItem", wing, "OnChange_Wing");
+            wing.i_wingList.i_objWingToggleItem = ToggleRow<WingToggleItem>("WingToggleItem", wing.i_wingList, wing, "OnChange_Wing");
             wing.i_wingManager = B.Add<PanelManager_Select>("WingManager", wing);
             wing.i_objWingItem = SelectItem("WingItem");
             wing.i_btnBuy = B.Btn("Button_Buy", wing, wing, "OnClick_Select");
@@ -135,8 +135,16 @@ namespace Example
 
             TabSelectVehicle vehicle = Tab<TabSelectVehicle>(cs, "Tab_Vehicle", 2);
             HScrollPanelManager_CenterSelect list = vehicle.i_objVehicleList = B.Add<HScrollPanelManager_CenterSelect>("VehicleList", vehicle);
-            list.i_objGrid = B.Add<GridLayoutGroup>("Grid", list);
-            list.i_rtfmItemHolder = (RectTransform)list.i_objGrid.transform;
+            ScrollRect scroll = list.i_objScrollRect = B.Add<ScrollRect>("Clip", list);
+            scroll.vertical = false;
+            list.i_rtfmClip = (RectTransform)scroll.transform;
+            list.i_rtfmClip.sizeDelta = new Vector2(600f, 400f);
+            list.i_objGrid = B.Add<GridLayoutGroup>("Grid", scroll);
+            list.i_rtfmItemHolder = scroll.content = (RectTransform)list.i_objGrid.transform;
+            scroll.onValueChanged.AddListener(list.OnScrollRectMoved);
+            EventTrigger drag = scroll.gameObject.AddComponent<EventTrigger>();
+            Entry(drag, EventTriggerType.BeginDrag, list.OnScrollBegin);
+            Entry(drag, EventTriggerType.EndDrag, list.OnScrollEnd);
             vehicle.i_objVehicleItem = SelectItem("VehicleItem");
             vehicle.i_btnSelect = B.Btn("Button_Select", vehicle, vehicle, "OnClick_Select");
             vehicle.i_objOptionList = B.Add<VehicleOptionList>("OptionList", vehicle);
@@ -152,13 +160,24 @@ namespace Example
             return cs;
         }
 
-        /// <summary>A list row prefab whose Toggle, when switched on, hands the row to owner.method.</summary>
-        static GameObject ToggleRow<T>(string name, Component owner, string method) where T : MonoBehaviour
+        /// <summary>A list row prefab whose Toggle is in a group on list (the rows' parent) and, when switched on,
+        /// hands the row to owner.method.</summary>
+        static GameObject ToggleRow<T>(string name, Component list, Component owner, string method) where T : MonoBehaviour
         {
             GameObject row = B.Prefab(name);
             B.Listen(row, owner, method, row);
-            Set(row.AddComponent<T>(), "i_objToggle", row.AddComponent<Toggle>());
+            Toggle toggle = row.AddComponent<Toggle>();
+            toggle.group = list.gameObject.AddComponent<ToggleGroup>();
+            Set(row.AddComponent<T>(), "i_objToggle", toggle);
             return row;
+        }
+
+        /// <summary>An EventTrigger entry that calls call, as a scene's listener does.</summary>
+        static void Entry(EventTrigger trigger, EventTriggerType id, UnityEngine.Events.UnityAction call)
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(_ => call());
+            trigger.triggers.Add(entry);
         }
 
         /// <summary>A centre-select item prefab: its rotation controller holds the model holder (GetChild(0)).</summary>

@@ -210,7 +210,10 @@ public class StartTests : Fresh
         string prefs = TempPrefs();
         ToLobby(prefs);
         Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
-        Play("click Button_Character", "click Tab_Wing", "click WingToggleItem(Clone)#1", "click Button_Buy", "wait 1.5", "tap");
+        Play("click Button_Character", "click Tab_Wing", "click WingToggleItem(Clone)#1");
+        Assert.Contains("i_txtWingName: 小翅膀", Play("click WingToggleItem(Clone)#0")); // one click previews a row
+        Assert.Contains("i_txtWingName: 小翅膀", Play("click WingToggleItem(Clone)#1", "click Tab_Vehicle", "click Tab_Wing")); // reopens on the equipped wing
+        Play("click WingToggleItem(Clone)#1", "click Button_Buy", "wait 1.5", "tap");
         Assert.Equal(1, Me.CurrentVehicleID);
         Engine.ApplicationQuit();
         NewProcess();
@@ -220,20 +223,21 @@ public class StartTests : Fresh
     }
 
     [Fact]
-    public void Vehicle_SelectBuyAndOption()
+    public void Vehicle_SwipeBuySelectAndOption()
     {
         ToLobby();
         Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
-        Play("click Button_Character", "click Tab_Vehicle");
-        Object.FindObjectOfType<HScrollPanelManager_CenterSelect>().SelectItemForce(1); // the list scrolls to vehicle 1
-        Play("click Button_Select", "wait 1.5", "tap");
+        Play("click Button_Character", "click Tab_Vehicle", "swipe left", "click Button_Select", "wait 1.5", "tap"); // buys vehicle 1
         Assert.Equal(1, Me.CurrentVehicleID);
+        Assert.Equal(0, Count(ITEM_PREDEFINED_ID.COIN));
         Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
         Play("click Button_Option1", "click Button_Select");
         var state = tangent.tomrun.item.VehicleInventory.Instance.GetVehicleState(1);
         Assert.True(state.HasOption(1) && state.IsOptionActivated(1), Play());
         Play("click Button_Select");
         Assert.False(state.IsOptionActivated(1));
+        Play("swipe right", "click Button_Select"); // the owned vehicle 0
+        Assert.Equal(0, Me.CurrentVehicleID);
         tangent.tomrun.item.VehicleInventory.Instance.DataClear(); // read back from VehicleList, as a restart does
         state = tangent.tomrun.item.VehicleInventory.Instance.GetVehicleState(1);
         Assert.True(state.HasOption(1) && !state.IsOptionActivated(1));
@@ -439,7 +443,7 @@ public class StartTests : Fresh
     }
 
     [Fact]
-    public void Settings_SoundSwitches_HiddenHandlersReachTheirStandIns_GdprWithdrawalRestarts()
+    public void Settings_SoundSwitches_HiddenHandlersReachTheirStandIns_GdprWithdrawalRestarts_BackKeyStillWorks()
     {
         ToLobby();
         Play("click Button_Setting", "click Button_BGM");
@@ -462,6 +466,10 @@ public class StartTests : Fresh
         Play("click Setting/GDPR/Button_OK");
         Assert.False(SharedData.Instance.isGDPRAgreed);
         Assert.Equal("Restart", Engine.ActiveScene);
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby again");
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 3000);
+        Play("click Button_Character", "click Tab_Wing", "click WingToggleItem(Clone)#1", "click Button_Buy", "wait 1.5", "tap", "back");
+        Assert.Contains("[Button_Character]", Play()); // the back key closed the character screen
     }
 
     [Fact]

@@ -1,8 +1,12 @@
 // Stand-in for UnityEngine.UI's controls: ColorBlock, Selectable, Button, Toggle, ToggleGroup and
 // Slider. Plain state and events: a Button invokes onClick on a pointer click while it is active and
 // interactable; a Toggle fires onValueChanged when isOn changes (as Unity does, also when set from
-// code). No toggle names a group here (the scenes set none), so a ToggleGroup has nothing to switch.
+// code). A Toggle's group, while both are active, works as Unity's with allowSwitchOff false (its
+// default): a toggle switched on switches the group's others off (as NotifyToggleOn does), and the one
+// toggle on cannot be switched off, so a click on it does nothing.
 // Pointer events come from the host through EventSystems.PointerInput.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -48,6 +52,7 @@ namespace UnityEngine.UI
 
         bool m_isOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group { get; set; }
 
         public bool isOn
         {
@@ -55,7 +60,10 @@ namespace UnityEngine.UI
             set
             {
                 if (m_isOn == value) return;
+                bool grouped = group != null && group.IsActive() && IsActive();
+                if (grouped && !value && !group.AnyOtherOn(this)) return;
                 m_isOn = value;
+                if (grouped && value) group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
@@ -68,7 +76,16 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public void NotifyToggleOn(Toggle toggle) { }
+        // Its toggles: the active ones that name it (Unity registers a toggle while it is enabled).
+        IEnumerable<Toggle> Toggles() => FindObjectsOfType<Toggle>().Where(t => t.group == this && t.IsActive());
+
+        /// <summary>Switches the group's other toggles off.</summary>
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in Toggles()) if (t != toggle) t.isOn = false;
+        }
+
+        internal bool AnyOtherOn(Toggle toggle) => Toggles().Any(t => t != toggle && t.isOn);
     }
 
     public class Slider : Selectable

@@ -70,8 +70,9 @@ namespace tangent.tomrun.item
 
         public void DataClear()
         {
-            // Only the static reference is cleared; the next Instance access builds a new
-            // inventory and reloads from preferences.
+            // The next Instance access builds a new inventory and reloads from preferences.
+            Event_OnObtainWing = null;
+            Event_OnLoseWing = null;
             s_objSingleton = null;
         }
 
