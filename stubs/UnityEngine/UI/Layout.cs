@@ -39,13 +39,13 @@ namespace UnityEngine.UI
             size > viewSize ? (viewMin - min) / (size - viewSize) : viewMin > min ? 1f : 0f;
     }
 
-    public class GridLayoutGroup : UIBehaviour
+    public class GridLayoutGroup : EventSystems.UIBehaviour
     {
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
         public Vector2 spacing { get; set; }
     }
 
-    public class LayoutElement : UIBehaviour
+    public class LayoutElement : EventSystems.UIBehaviour
     {
         public virtual bool ignoreLayout { get; set; }
     }
