@@ -742,7 +742,7 @@ public class TomRunnerController : TomInGameObject
     }
 
     /// <summary>
-    /// A crate breaks; in flight, on the board or just after a continue the obstacle is blown away; else the
+    /// A crate breaks; in flight, in the gold pocket, on the board or just after a continue the obstacle is blown away; else the
     /// runner dies. Returns true when the runner stopped.
     /// </summary>
     private bool Crash(TomInGameObject obj, RaycastHit hit)
@@ -761,7 +761,7 @@ public class TomRunnerController : TomInGameObject
             return false;
         }
 
-        if (m_movingType == MOVING_TYPE.FLY || Time.time < m_invincibleUntil)
+        if (m_movingType == MOVING_TYPE.FLY || IsGoldPocket || Time.time < m_invincibleUntil)
         {
             Blowup(hit.point);
             return false;

@@ -1,6 +1,7 @@
 // Stand-in for the Google Play Games plug-in (GooglePlayGames, .BasicApi, .BasicApi.SavedGame): sign-in
-// succeeds as a local player; achievement progress and leaderboard scores are kept and logged; saved games
-// are files under Application.persistentDataPath/SavedGames, so a save and a later load round-trip.
+// succeeds as a local player; achievement progress and leaderboard scores are kept and logged, and an unlocked
+// achievement stays at 100; saved games are files under Application.persistentDataPath/SavedGames, so a save and
+// a later load round-trip.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,8 +52,10 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (authenticated) Achievements[achievementID] = progress;
-            Debug.Log("[GPGS] achievement " + achievementID + " progress " + progress + (authenticated ? "" : ": not signed in"));
+            double kept;
+            bool unlocked = Achievements.TryGetValue(achievementID, out kept) && kept >= 100;
+            if (authenticated && !unlocked) Achievements[achievementID] = progress;
+            Debug.Log("[GPGS] achievement " + achievementID + " progress " + progress + (authenticated ? (unlocked ? ": already unlocked" : "") : ": not signed in"));
             callback?.Invoke(authenticated);
         }
 

@@ -125,7 +125,7 @@ public class RunTests : Fresh
     }
 
     [Fact]
-    public void GoldPocketStopsTheClockAndPaysItsCoins()
+    public void GoldPocketStopsTheClockOutlivesObstaclesAndPaysItsCoins()
     {
         ToLobby();
         StartRun();
@@ -134,7 +134,9 @@ public class RunTests : Fresh
         Assert.True(runner.IsGoldPocket);
         Assert.True(GameDataManager.Instance.RunningData.isGoldPocket);
         float time = manager.m_StartGameTime;
+        Spawn("Hurdle", new Vector3(0f, 1f, runner.GetPlatformPos().z + 5f)); // no swipe is taken in the pocket: it is blown away
         Engine.RunSeconds(8f);
+        Assert.False(runner.isDead);
         Assert.False(runner.IsGoldPocket);
         Assert.True(manager.m_StartGameTime < time + 3f);
         Assert.True(GameDataManager.Instance.RunningData.Coin >= TomInGameConfig.config.goldPocketCoin);
