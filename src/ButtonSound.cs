@@ -1,6 +1,6 @@
 /// <summary>
-/// Sounds the button click effect on every pointer click; the disabled-button state is read on
-/// pointer down.
+/// Sounds the button click effect on a pointer click, unless the button was inactive or not
+/// interactable at pointer down.
 /// </summary>
 public class ButtonSound : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.IPointerDownHandler, UnityEngine.EventSystems.IPointerClickHandler
 {
@@ -21,6 +21,7 @@ public class ButtonSound : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.I
 
     public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
     {
+        if (m_bInhibitClickSound) return;
         var nEffectId = tangent.tomrun.sound.SoundManager.EFFECT.Button;
         tangent.tomrun.sound.SoundManager.Instance.PlayEffect(nEffectId);
     }

@@ -117,6 +117,36 @@ public class PermissionPopup : MonoBehaviour
                 info = permissionInfo_kor;
                 denied = permissionDenied_kor;
                 break;
+            case SystemLanguage.Japanese:
+                title = permissionTitle_jpn;
+                info = permissionInfo_jpn;
+                denied = permissionDenied_jpn;
+                break;
+            case SystemLanguage.ChineseSimplified:
+                title = permissionTitle_chinaHans;
+                info = permissionInfo_chinaHans;
+                denied = permissionDenied_chinaHans;
+                break;
+            case SystemLanguage.ChineseTraditional:
+                title = permissionTitle_chinaHant;
+                info = permissionInfo_chinaHant;
+                denied = permissionDenied_chinaHant;
+                break;
+            case SystemLanguage.Spanish:
+                title = permissionTitle_esp;
+                info = permissionInfo_esp;
+                denied = permissionDenied_esp;
+                break;
+            case SystemLanguage.Portuguese:
+                title = permissionTitle_por;
+                info = permissionInfo_por;
+                denied = permissionDenied_por;
+                break;
+            default:
+                title = permissionTitle_eng;
+                info = permissionInfo_eng;
+                denied = permissionDenied_eng;
+                break;
         }
 
         i_txtTitle.text = title;

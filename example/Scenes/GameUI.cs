@@ -79,6 +79,8 @@ namespace Example
             result.i_imgAd = B.Add<Image>("Image_Ad", resultUI);
             Ranking ranking = result.i_objRanking = B.Add<Ranking>("Ranking", resultUI);
             ranking.i_objToggleGroup = B.Add<ToggleGroup>("ToggleGroup", ranking);
+            (ranking.i_objToggle_Weekly = B.Add<Toggle>("Toggle_Weekly", ranking)).group = ranking.i_objToggleGroup;
+            (ranking.i_objToggle_Friend = B.Add<Toggle>("Toggle_Friend", ranking)).group = ranking.i_objToggleGroup;
             B.Btn("Button_Home", resultUI, result, "OnClick_Home");
             B.Btn("Button_Play", resultUI, result, "OnClick_Play");
             B.Btn("Button_RewardAd", resultUI, result, "OnClick_AdRewardVideo");

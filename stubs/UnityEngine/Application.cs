@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-    public enum SystemLanguage { English, Korean }
+    public enum SystemLanguage { English, Korean, Japanese, ChineseSimplified, ChineseTraditional, Spanish, Portuguese }
 
     public static class Application
     {

@@ -39,6 +39,7 @@ public class StartTests : Fresh
         Assert.Contains("i_txtTitle: 设置", Play("click Button_Setting"));
         Assert.DoesNotContain("i_txtTitle: 设置", Play("click Setting/Button_Close"));
         Assert.Contains("Text_Contents: 确定要退出游戏吗?", Play("back", "wait 0.1"));
+        Assert.Contains("Text_Contents: 确定要退出游戏吗?", Play("click Button_Cancel", "back", "wait 0.1")); // the popup's close pops no other receiver
     }
 
     [Fact]
@@ -141,6 +142,10 @@ public class StartTests : Fresh
         Assert.True(result.Contains("[Button_Play]"), result);
         Assert.True(coins > 0 && Count(ITEM_PREDEFINED_ID.COIN) >= coins);
         Assert.True(tangent.tomrun.MyInfo.Instance.MyTopScore > 0);
+        var ranking = Object.FindObjectOfType<tangent.tomrun.ui.game.result.Ranking>();
+        Play("click Toggle_Friend");
+        ranking.Init(); // no caller yet: it opens on the weekly tab
+        Assert.True(ranking.i_objToggle_Weekly.isOn && !ranking.i_objToggle_Friend.isOn);
     }
 
     [Fact]
@@ -330,6 +335,12 @@ public class StartTests : Fresh
         Play("click Button_Character", "click Tab_Awards", "click Button_Collect#0");
         Assert.Equal(200, Count(ITEM_PREDEFINED_ID.COIN));
         Assert.Contains("i_txtAwardName:", Play());
+        var award = tangent.tomrun.ui.popup.PopupManager.Instance.i_objAwardReward;
+        bool chained = false;
+        Play("click Button_Tap");
+        award.Open("a", 0, (int)ITEM_PREDEFINED_ID.COIN, 1, () => award.Open("b", 1, (int)ITEM_PREDEFINED_ID.COIN, 1, () => chained = true)); // a close that shows the next award
+        Play("click Button_Tap", "click Button_Tap");
+        Assert.True(chained);
     }
 
     [Fact]
@@ -393,7 +404,13 @@ public class StartTests : Fresh
         long coins = Count(ITEM_PREDEFINED_ID.COIN);
         Assert.Contains("i_txtAwardName:", Play("click Button_Free"));
         Assert.Equal(coins + 100, Count(ITEM_PREDEFINED_ID.COIN));
-        Play("click Button_Tap", "tap");
+        var ad = tangent.tomrun.ui.popup.PopupManager.Instance.i_objADRewardPopup;
+        bool chained = false;
+        Play("click Button_Tap");
+        ad.Open(ITEM_PREDEFINED_ID.COIN, 1, () => ad.Open(ITEM_PREDEFINED_ID.COIN, 1, () => chained = true)); // a close that shows the next reward
+        Play("click Button_Tap", "click Button_Tap");
+        Assert.True(chained);
+        Play("tap");
         Assert.True(Engine.RunUntil(Dead, 120), "dead");
         (long, long) before = (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT) + 1);
         Play("wait 1", "click Button_RewardAd", "click Button_Tap");
@@ -413,7 +430,11 @@ public class StartTests : Fresh
         using (AndroidPermissionsManager.Deny("android.permission.READ_PHONE_STATE"))
         {
             Engine.LoadScene(Scenes.First);
-            Play("wait 0.1", "click Button_OK", "click Button_Quit");
+            Play("wait 0.1");
+            var popup = Object.FindObjectOfType<PermissionPopup>();
+            Assert.StartsWith("<Phone Calls and Management>", popup.i_txtTitle.text); // the device's language, English
+            Play("click Button_OK", "click Button_Quit");
+            Assert.StartsWith("Assess setting cancelled.", popup.i_txtInfo.text);
         }
         Assert.True(Engine.QuitRequested);
     }
@@ -455,6 +476,10 @@ public class StartTests : Fresh
     public void Language_TextsFromTheColumn_ChoosingSavesAndRestarts()
     {
         ToLobby();
+        Play("click Button_Setting");
+        Object.FindObjectOfType<tangent.tomrun.ui.popup.Setting>().ReStart(); // a restart by another way first
+        Engine.Step();
+        Assert.True(Engine.RunUntil(InLobby, 30), "lobby again");
         Assert.Contains("i_txtTitle: 设置", Play("click Button_Setting"));
         Object.FindObjectOfType<tangent.tomrun.ui.popup.Setting>().OnClick_Language(); // its button is hidden
         Play("click Button_Language#1");
@@ -529,7 +554,8 @@ public class StartTests : Fresh
         Scenes.Start();
         Engine.SystemLanguage = SystemLanguage.Korean;
         Engine.LoadScene(Scenes.First);
-        Play("wait 3", "click Button_Back", "click ExitPopup/Button_OK");
+        Play("wait 0.2", "back", "wait 3", "click Button_Back", "click ExitPopup/Button_OK"); // the first back key: nothing stacked yet
         Assert.True(Engine.QuitRequested);
+        Assert.Empty(Engine.Exceptions);
     }
 }

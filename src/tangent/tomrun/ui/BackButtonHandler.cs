@@ -58,12 +58,11 @@ public class BackButtonHandler : MonoBehaviour {
 		{
 			return;
 		}
-		if(m_stackReceiver.Count == 0 && Util.CheckCurrentScene("Loading") == false && InGameManager.Instance.GetState() != InGameManager.STATE.START_INGAME)
+		// With nothing stacked, in any scene or state, the key does nothing.
+		if(m_stackReceiver.Count == 0)
 		{
 			return;
 		}
-		// The empty-stack guard above returns only in some scenes and states, so Peek can still
-		// run on an empty stack and throw.
 		var current = m_stackReceiver.Peek();
 
 		Debug.LogError(current);
@@ -124,12 +123,13 @@ public class BackButtonHandler : MonoBehaviour {
 				return;
 			}
 		}
-		if(m_stackReceiver.Peek() != objReceiver)
+		if(m_stackReceiver.Count == 0 || m_stackReceiver.Peek() != objReceiver)
 		{
 			Debug.LogError("Wrong Receiver!");
-			// Debug.Break only pauses the editor; the pop below still removes the top, even if it
-			// is a different receiver.
+			// Debug.Break only pauses the editor; returning leaves the stack as it is, so a receiver
+			// that is not on top (or already popped) never pops another.
 			Debug.Break ();
+			return;
 		}
 		CheckStackEmpty();
 		m_stackReceiver.Pop();

@@ -57,9 +57,11 @@ namespace tangent.tomrun.ui.popup
             
             if (null != m_fnOnClose)
             {
-                m_fnOnClose();
-                // Cleared after the call so each Open fires its callback at most once.
+                // Cleared before the call so each Open fires its callback at most once, and a
+                // callback that opens the popup again keeps the callback it passes.
+                ONCLOSE fnOnClose = m_fnOnClose;
                 m_fnOnClose = null;
+                fnOnClose();
             }
         }
 

@@ -43,7 +43,8 @@ namespace tangent.tomrun.ui.popup
 			
 		}
 		/// <summary>
-		/// The callback is cleared after it runs, so a second Close does not call it again.
+		/// The callback is cleared before it runs, so a second Close does not call it again and a
+		/// callback that opens the popup again keeps the callback it passes.
 		/// </summary>
 		private void Close() {
 			m_bOpened = false;
@@ -52,8 +53,9 @@ namespace tangent.tomrun.ui.popup
 			gameObject.SetActive( false );
 			
 			if( m_fnOnClose != null ) {
-				m_fnOnClose();
+				ONCLOSE fnOnClose = m_fnOnClose;
 				m_fnOnClose = null;
+				fnOnClose();
 			}
 		}
 		

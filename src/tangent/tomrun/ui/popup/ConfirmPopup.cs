@@ -175,14 +175,15 @@ namespace tangent.tomrun.ui.popup
 			
 			switch(eButtonType)
 			{
-			// The OK and cancel/OK cases leave the Exit group in whatever state it was.
 			case BUTTON_TYPE.OK:
 				i_objButtonType_CancelOK.SetActive(false);
 				i_objButtonType_OK.SetActive(true);
+				i_objButtonType_Exit.SetActive(false);
 				break;
 			case BUTTON_TYPE.CANCEL_OK:
 				i_objButtonType_CancelOK.SetActive(true);
 				i_objButtonType_OK.SetActive(false);
+				i_objButtonType_Exit.SetActive(false);
 				break;
 			case BUTTON_TYPE.Exit:
 				i_objButtonType_CancelOK.SetActive(false);

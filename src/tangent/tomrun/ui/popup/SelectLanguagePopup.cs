@@ -22,10 +22,15 @@ namespace tangent.tomrun.ui.popup
 
 		void Awake()
 		{
-			// The handler is static and shared. It is removed only just before the restart scene
-			// loads.
+			// The handler is static and shared. It is removed just before the restart scene loads,
+			// or when this popup is destroyed.
 			selectLanguageHandler += OnSelectLanguage;
 			gameObject.SetActive(false);
+		}
+
+		void OnDestroy()
+		{
+			selectLanguageHandler -= OnSelectLanguage;
 		}
 
 		public void Open()

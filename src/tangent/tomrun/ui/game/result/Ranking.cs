@@ -14,10 +14,11 @@ namespace tangent.tomrun.ui.game.result
         public Toggle i_objToggle_Friend;
 
         /// <summary>
-        /// Selects the weekly tab through the toggle group each time this is called.
+        /// Selects the weekly tab and switches the group's others off each time this is called.
         /// </summary>
         public void Init()
         {
+            i_objToggle_Weekly.isOn = true;
             i_objToggleGroup.NotifyToggleOn(i_objToggle_Weekly);
         }
     }

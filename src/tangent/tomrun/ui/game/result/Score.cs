@@ -48,6 +48,9 @@ namespace tangent.tomrun.ui.game.result
 
 
 			// Stops the counting sound if the player leaves the screen before the count finishes.
+			// Removed first, so each result screen subscribes once.
+			tangent.tomrun.ui.lobby.LobbyUIManager.Event_OnLobbyMainShow -= StopEffect;
+			GameUIManager.OnStartRunning -= StopEffect;
 			tangent.tomrun.ui.lobby.LobbyUIManager.Event_OnLobbyMainShow += StopEffect;
 			GameUIManager.OnStartRunning += StopEffect;
 		}
