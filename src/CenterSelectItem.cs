@@ -21,7 +21,7 @@ public class CenterSelectItem : MonoBehaviour
 
 	void Awake()
     {
-
+        i_fOriginY = i_rtfmRotController.anchoredPosition.y;
     }
 	
 	void Start()
@@ -31,7 +31,7 @@ public class CenterSelectItem : MonoBehaviour
 
     /// <summary>
     /// The Y position is set from i_fOriginY plus the delta, so repeated calls do not add up.
-    /// i_fOriginY is never assigned in this file, so it stays 0.
+    /// i_fOriginY is the controller's Y when this item wakes.
     /// </summary>
     public void AdjustPositionY(float fDeltaY)
     {

@@ -146,6 +146,9 @@ public class PanelManager_Select : MonoBehaviour
 	private IEnumerator RotateEnd(Vector2 deltaPos)
 	{
 		Debug.Log("PanelManager_Select_RotateEnd++++++++++++++++++");
+		// As in RotateDisPlayModel, nothing turns before a display model is set.
+		if (m_trfRotator == null)
+			yield break;
 		float				deceleration = 0f;
 		float				timeStart = Time.time;
 		

@@ -36,6 +36,13 @@ public class StartTests : Fresh
         Assert.Contains("Text_Coin: 1234", lobby);
         var weekly = tangent.tomrun.data.WeeklyEventManager.Instance;
         Assert.Contains("i_txtCount: " + weekly.ObtainItemCount + "/" + weekly.TargetItemCount, lobby);
+        var store = tangent.tomrun.ui.popup.PopupManager.Instance.i_objStore; // opened from code, with nothing selected
+        store.Open();
+        Assert.Contains("i_txtTitle: 道具", Play());
+        store.Close();
+        store.Open(1);
+        Assert.Contains("i_txtTitle: 商店", Play());
+        store.Close();
         Assert.Contains("i_txtTitle: 设置", Play("click Button_Setting"));
         Assert.DoesNotContain("i_txtTitle: 设置", Play("click Setting/Button_Close"));
         Assert.Contains("Text_Contents: 确定要退出游戏吗?", Play("back", "wait 0.1"));
@@ -151,6 +158,11 @@ public class StartTests : Fresh
         Play("click Button_Plus", "click Tab_Boosts", "click Button_Purchase#0");
         Assert.Equal(700, Count(ITEM_PREDEFINED_ID.COIN));
         Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_USE_RIDE));
+        var ride = System.Array.Find(Object.FindObjectsOfType<tangent.tomrun.ui.lobby.store.SingleUseProductItem>(), r => r.i_txtName.text == "飞行券");
+        Object.Destroy(ride.gameObject); // a destroyed row hears no more of the inventory
+        Engine.Step();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.T_USE_RIDE, 1);
+        Assert.Equal("拥有: 1", ride.i_txtState.text);
         Play("click Tab_Store");
         Assert.Contains("Text_Description: 砖石的数量不足！", Play("click Button_Purchase#4"));
         Assert.Equal(700, Count(ITEM_PREDEFINED_ID.COIN));
@@ -205,6 +217,11 @@ public class StartTests : Fresh
         Play("click Toggle_Skin0", "click Button_Select");
         Assert.Equal(0, Me.CurrentCostumeID);
         Assert.Equal(0, PlayerPrefs.GetInt("CostumeID", -1));
+        var characters = Object.FindObjectOfType<tangent.tomrun.ui.lobby.character_setting.MainCharacterList>();
+        characters.Init(); // built again: the new row is selected
+        characters.SelectCharacterForce(1);
+        Engine.Step();
+        Assert.True(characters.GetComponentsInChildren<UnityEngine.UI.Toggle>()[1].isOn);
     }
 
     [Fact]
@@ -216,6 +233,11 @@ public class StartTests : Fresh
         Play("click Button_Character", "click Tab_Wing", "click WingToggleItem(Clone)#1");
         Assert.Contains("i_txtWingName: 小翅膀", Play("click WingToggleItem(Clone)#0")); // one click previews a row
         Assert.Contains("i_txtWingName: 小翅膀", Play("click WingToggleItem(Clone)#1", "click Tab_Vehicle", "click Tab_Wing")); // reopens on the equipped wing
+        var wings = Object.FindObjectOfType<tangent.tomrun.ui.lobby.character_setting.WingList>();
+        wings.Init(); // built again: the new row is selected
+        wings.SelectWingForce(1);
+        Engine.Step();
+        Assert.True(wings.GetComponentsInChildren<UnityEngine.UI.Toggle>()[1].isOn);
         Play("click WingToggleItem(Clone)#1", "click Button_Buy", "wait 1.5", "tap");
         Assert.Equal(1, Me.CurrentVehicleID);
         Engine.ApplicationQuit();
@@ -257,6 +279,11 @@ public class StartTests : Fresh
         Assert.Equal((int)ITEM_PREDEFINED_ID.DT_BONE2, PlayerPrefs.GetInt("EquipBoneID", 0));
         Play("click Button_Select");
         Assert.Equal((int)ITEM_PREDEFINED_ID.DT_BONE1, PlayerPrefs.GetInt("EquipBoneID", 0));
+        var frisbee = System.Array.Find(Object.FindObjectsOfType<tangent.tomrun.ui.lobby.store.DogtoyProductItem>(), r => r.i_txtName.text == "飞盘");
+        Object.Destroy(frisbee.gameObject); // a destroyed row hears no more of the inventory
+        Engine.Step();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.DT_BONE3);
+        Assert.True(frisbee.i_btnBuy.activeSelf);
         Play("click Store/Button_Close", "tap", "wait 0.5");
         Assert.StartsWith("Toy_Bone1", Run.i_objToyHolder.transform.GetChild(0).name);
     }
@@ -399,6 +426,25 @@ public class StartTests : Fresh
         Play("wait 1", "click Button_RewardAd", "click Button_Tap");
         Assert.Equal(before, (Count(ITEM_PREDEFINED_ID.COIN), Count(ITEM_PREDEFINED_ID.PEANUT))); // the continue's reward alone
         Assert.True(Engine.RunUntil(() => !Dead(), 20), "the continue's clock runs out");
+    }
+
+    // The ad SDK with no video ready until HasVideo is set; its banner calls do nothing.
+    sealed class VideoSdk : AndroidJavaHandler
+    {
+        public bool HasVideo;
+        public override object CallStatic(string method, object[] args) => method == "hasVideo" ? HasVideo : Engine.JavaObject("com.asc.sdk.test.MainActivity", this);
+        public override object Call(object instance, string method, object[] args) => null;
+    }
+
+    [Fact]
+    public void Ads_FreeButtonHiddenWithoutAVideo_BackOnceOneIsReady()
+    {
+        ToLobby();
+        var sdk = new VideoSdk();
+        Engine.RegisterJavaClass("com.asc.sdk.test.MainActivity", sdk);
+        Assert.DoesNotContain("[Button_Free]", Play("tap", "wait 1", "click Button_Pause", "click Button_Home", "wait 0.5"));
+        sdk.HasVideo = true;
+        Assert.Contains("[Button_Free]", Play("tap", "wait 1", "click Button_Pause", "click Button_Home", "wait 0.5"));
     }
 
     [Fact]

@@ -137,13 +137,9 @@ namespace tangent.tomrun.ui.lobby
 						if(btnList[i].name == "Button_Free")
 						{
 							// Asks the Android activity whether a video is ready. The Free button
-							// is hidden here but never shown again by Init.
+							// is hidden while none is, and shown again once one is.
 							bool hasVideo = new AndroidJavaClass("com.asc.sdk.test.MainActivity").CallStatic<bool>("hasVideo");
-							if(!hasVideo)
-							{
-								//停用ui
-								btnList[i].gameObject.SetActive(false);
-							}
+							btnList[i].gameObject.SetActive(hasVideo);
 						}
 						
 					}
@@ -281,7 +277,8 @@ namespace tangent.tomrun.ui.lobby
 		public void OnClick_AdRewardVideo()
 		{
 			Debug.Log ("LobbyUIManager_OnClick_AdRewardVideo=============");
-			Debug.Log(UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name+"---------------");
+			GameObject objSelected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+			Debug.Log((objSelected != null ? objSelected.name : "")+"---------------");
 			bool _haveVideoAds = new AndroidJavaClass ("com.asc.sdk.test.MainActivity").CallStatic<bool>("hasVideo");
 			if(_haveVideoAds)
 			{

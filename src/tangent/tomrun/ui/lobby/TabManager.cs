@@ -23,9 +23,10 @@ namespace tangent.tomrun.ui.lobby
 		/// </summary>
 		public void Open( bool isPrevClose = false ) {
 			Debug.Log (gameObject.name + "===TabManager_Open01------------");
-			// currentSelectedGameObject is null when nothing is selected, so opening from code
-			// rather than a button click throws here before the window is pushed.
-			Debug.Log (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name+"------()()()---------" + 0);
+			// currentSelectedGameObject is null when nothing is selected, as when opening from code
+			// rather than a button click, so its name is logged only when there is one.
+			GameObject objSelected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+			Debug.Log ((objSelected != null ? objSelected.name : "")+"------()()()---------" + 0);
 			BackButtonHandler.Instance.Push( this,isPrevClose);
 			gameObject.SetActive( true );
 
@@ -34,7 +35,8 @@ namespace tangent.tomrun.ui.lobby
 		public void Open( int n,bool isPrevClose = false ) {
 			Debug.Log (gameObject.name + "===TabManager_Open02------------");
 
-			Debug.Log (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name+"------()()()---------" + n);
+			GameObject objSelected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+			Debug.Log ((objSelected != null ? objSelected.name : "")+"------()()()---------" + n);
 			BackButtonHandler.Instance.Push( this,isPrevClose );
 			gameObject.SetActive( true );
 
@@ -169,9 +171,10 @@ namespace tangent.tomrun.ui.lobby
 			m_bOpen = false;
 
 			foreach( GameObject objEnableTogether in i_listEnableTogetherObject ) {
-				// The cast through object only tests the GameObject itself, not its components.
-				if( ( object )objEnableTogether is INeedOnPreDisabled )
-					( ( INeedOnPreDisabled )( object )objEnableTogether ).OnPreDisabled();
+				// The hook is on a component of the object, not on the GameObject itself.
+				INeedOnPreDisabled objPreDisabled = objEnableTogether.GetComponent<INeedOnPreDisabled>();
+				if( objPreDisabled != null )
+					objPreDisabled.OnPreDisabled();
 				
 				objEnableTogether.SetActive( false );
 			}

@@ -16,14 +16,15 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
 		private List<MainCharacterItem> m_listItem = new List<MainCharacterItem>();
 		/// <summary>
-		/// Items are appended to m_listItem without clearing it, so calling Init again keeps stale
-		/// entries from the previous build.
+		/// Rebuilds the items; m_listItem is cleared with the old children, so calling Init again
+		/// keeps no destroyed entries.
 		/// </summary>
 		public void Init()
 		{
 			Transform tfmContentParent = transform;
 
 			gamelib.GameObjectTool.RemoveAllChild(tfmContentParent);
+			m_listItem.Clear();
 
 			foreach (CharacterData characterData in CharacterDataManager.Instance.CharacterDataArray)
 			{

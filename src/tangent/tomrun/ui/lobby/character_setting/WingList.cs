@@ -20,6 +20,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
         {
             Transform tr = this.transform;
             GameObjectTool.RemoveAllChild(tr);
+            m_listItem.Clear();
 
             VehicleData[] listData = VehicleDataManager.Instance.GetVehicleDataList();
             foreach (VehicleData item in listData)

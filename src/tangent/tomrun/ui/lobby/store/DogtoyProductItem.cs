@@ -112,6 +112,15 @@ namespace tangent.tomrun.ui.lobby.store
             Inventory.Instance.EventManager.AddListener(InventoryEventType.ADD, nID, OnChange_State);
         }
 
+        // The inventory outlives this entry, so its listener goes with it.
+        private void OnDestroy()
+        {
+            if (m_objProductData != null)
+            {
+                Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, m_objProductData.ItemData.ID, OnChange_State);
+            }
+        }
+
         private void OnChange_State(Item objItem, long lCountDelta)
         {
             SetButtonState();

@@ -20,8 +20,7 @@ namespace tangent.tomrun.ui.lobby.store
 
         public void SetData(ProductData objData)
         {
-            // Listeners are added on every call and never removed in this class, so repeated
-            // SetData stacks callbacks.
+            // Listeners are added on every call and removed when the entry is destroyed.
             AddEventListener_ChangeItemAmount(objData.ItemData.ID);
             m_objProductData = objData;
 
@@ -66,6 +65,16 @@ namespace tangent.tomrun.ui.lobby.store
         {
             Inventory.Instance.EventManager.AddListener(InventoryEventType.ADD, nItemID, OnChange_ItemAmount);
             Inventory.Instance.EventManager.AddListener(InventoryEventType.CONSUME, nItemID, OnChange_ItemAmount);
+        }
+
+        // The inventory outlives this entry, so its listeners go with it.
+        private void OnDestroy()
+        {
+            if (m_objProductData != null)
+            {
+                Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, m_objProductData.ItemData.ID, OnChange_ItemAmount);
+                Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, m_objProductData.ItemData.ID, OnChange_ItemAmount);
+            }
         }
 
         /// <summary>
