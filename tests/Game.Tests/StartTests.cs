@@ -223,6 +223,9 @@ public class StartTests : Fresh
         ToLobby(prefs);
         Assert.Equal(1, Me.CurrentVehicleID);
         Assert.True(tangent.tomrun.item.VehicleInventory.Instance.HasVehicle(1));
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.PEANUT, 20);
+        Play("click Button_Character", "click Tab_Wing", "click Tab_Vehicle", "swipe left", "click Button_Select", "wait 1.5", "tap");
+        Assert.DoesNotContain("i_txtName:", Play()); // the reveal of a wing bought on the vehicle tab closes after the wing tab was closed
     }
 
     [Fact]

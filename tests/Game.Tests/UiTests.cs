@@ -36,6 +36,30 @@ public class UiTests : Fresh
     }
 
     [Fact]
+    public void CostumeAndVehicleIdsNeedNotBeTheirPlacesInTheLists()
+    {
+        ToLobby();
+        CostumeDataManager.Instance.SetData("CharacterID,CostumeID,PaymentType,Price,NeedBaseCostume,PrefabUIModelFile,PrefabGameModelFile\n"
+            + "0,0,COIN,0,0,u,g\n0,2,COIN,1000,0,u,g\n0,4,COIN,1000,0,u,g\n1,0,COIN,2000,0,u,g\n");
+        CharacterInventory.Instance.AddCostume(0, 2, false);
+        CharacterInventory.Instance.AddCostume(0, 4, false);
+        tangent.tomrun.MyInfo.Instance.ChangeCharacter(0, 4);
+        Play("click Button_Character", "click Toggle_Skin1"); // costume 2, second in the list
+        var costumes = Object.FindObjectOfType<tangent.tomrun.ui.lobby.character_setting.TabSelectCharacter>().i_objCostumeList;
+        Assert.Equal(30f, costumes.i_rtfmItemHolder.GetChild(1).GetComponent<CenterSelectItem>().i_rtfmRotController.eulerAngles.y, 3); // its own model takes the default 30-degree turn
+        CharacterInventory.Instance.LoseCostume(0, 2);
+        Assert.Contains("[Button_Buy]", Play()); // the lost costume is shown again, now for sale
+        Assert.Contains("i_txtWingName:", Play("click Tab_Wing")); // the tab closes on the equipped costume 4, third in the list
+
+        VehicleDataManager.Instance.SetData("VehicleID,Index,PrefabUIModelFile,PrefabGameModelFile,PaymentType,Price,Skills\n5,0,Wing_1_UI,Wing_1,T_LOGIN_FACEBOOK,0,");
+        VehicleInventory.Instance.AddVehicle(5, false);
+        tangent.tomrun.MyInfo.Instance.ChangeVehicle(5);
+        Assert.Contains("i_txtVehiclePrice: 已选择", Play("click Tab_Vehicle")); // opens on vehicle 5, fourth in the carousel
+        Assert.Contains("[Button_Select]", Play("click Button_Option1"));
+        Assert.DoesNotContain("[Button_Select]", Play("click Button_Select")); // a login reward is not bought: the button is disabled
+    }
+
+    [Fact]
     public void AchievementTiersAreRewardedInOrder()
     {
         ToLobby();

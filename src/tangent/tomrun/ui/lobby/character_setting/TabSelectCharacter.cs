@@ -91,9 +91,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             if (nCurrenctCharacterID == nLostCharacterID && nCurrenctCostumeID == nLostCostumeID)
             {
                 // The display is refreshed through OnChange_DisplayCostume, which takes a list
-                // index. Here it is passed a costume ID, so the two only agree when a character's
-                // costume IDs equal their positions in the list.
-                OnChange_DisplayCostume(nCurrenctCostumeID);
+                // index, so the shown costume's index is passed, not its costume ID.
+                OnChange_DisplayCostume(m_nCurrentDisplayCostumeIndex);
             }
         }
 
@@ -110,8 +109,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             m_nCurrentDisplayCostumeIndex = MyInfo.Instance.CurrentCostumeID;
 
             // Toggles are collected from the skin holder only when none were assigned in the
-            // inspector.
-            if (i_skinToggles == null)
+            // inspector, which leaves the array empty.
+            if (i_skinToggles == null || i_skinToggles.Length == 0)
             {
                 i_skinToggles = i_trfSkinHolder.gameObject.GetComponentsInChildren<Toggle>();
             }
@@ -201,9 +200,13 @@ namespace tangent.tomrun.ui.lobby.character_setting
             m_nCurrentDisplayCharacterID = MyInfo.Instance.CurrentCharacterID;
             i_objMainCharacterList.SelectCharacterForce(m_nCurrentDisplayCharacterID);
 
-            m_nCurrentDisplayCostumeIndex = MyInfo.Instance.CurrentCostumeID;
-            // Toggles are only guaranteed to be gathered after Init has run.
-            if (m_bInit == true)
+            // The equipped costume's place among its character's costumes, which need not equal its
+            // costume ID.
+            m_nCurrentDisplayCostumeIndex = CostumeDataManager.Instance.GetCostumeDataByCharacterID(m_nCurrentDisplayCharacterID)
+                                                .FindIndex(data => data.CostumeID == MyInfo.Instance.CurrentCostumeID);
+            // Toggles are only guaranteed to be gathered after Init has run, and there may be fewer
+            // toggles than costumes, as in ChangeCostumeList.
+            if (m_bInit == true && m_nCurrentDisplayCostumeIndex < i_skinToggles.Length)
             {
                 i_skinToggles[m_nCurrentDisplayCostumeIndex].isOn = true;
             }
@@ -234,6 +237,10 @@ namespace tangent.tomrun.ui.lobby.character_setting
             tangent.tomrun.resource.ResourceManager.Instance.OnCharacterModelAcquired += OnCharacterModelAcquired;
             tangent.tomrun.resource.ResourceManager.Instance.OnCharacterModelReleased += OnCharacterModelReleased;
 
+            // Stale animator targets from before the close are cleared before ChangeDisplayCostume
+            // sets the current model, so the replay starts at once.
+            m_randomAnimator.ClearTargetAnimator();
+
             if (m_bInit == false)
             {
                 Init();
@@ -248,9 +255,6 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 ChangeCostumeList(MyInfo.Instance.CurrentCharacterID);
             }
 
-            // Stale animator targets from before the close are cleared. ChangeDisplayCostume has
-            // already set the current model, so the replay starts at once.
-            m_randomAnimator.ClearTargetAnimator();
             m_randomAnimator.Play();
             // The coroutine drives the replay timer every frame until StopAllCoroutines runs in
             // Close.
@@ -281,9 +285,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
             m_nCurrentDisplayCostumeIndex = nIndex;
 
-            // The name key is built from the display index, while the purchase and ownership
-            // checks use costumeData.CostumeID.
-            var strCostumeIDString = CostumeDataManager.CostumeIDString(m_nCurrentDisplayCharacterID,m_nCurrentDisplayCostumeIndex);
+            // The name key is built from the costume ID, as the purchase and ownership checks
+            // use costumeData.CostumeID.
+            var strCostumeIDString = CostumeDataManager.CostumeIDString(m_nCurrentDisplayCharacterID,m_listCurrentCostumeData[m_nCurrentDisplayCostumeIndex].CostumeID);
             string strCostumeName = CostumeNameManager.Instance.GetNameByID(strCostumeIDString);
 
             i_txtCharacterName.text = CharacterNameManager.Instance.GetCharacterName(m_nCurrentDisplayCharacterID);
@@ -345,16 +349,16 @@ namespace tangent.tomrun.ui.lobby.character_setting
                 i_btnBuy.gameObject.SetActive(bUnLock);
                 i_btnBuyLock.gameObject.SetActive(!bUnLock);
             }
-            // Both price labels are written on every path, including for owned costumes, where
-            // they are hidden.
-            i_txtCostumePrice.text = costumeData.Price.ToString();
-            i_txtDescriptionLock.text = costumeData.Price.ToString();
+            // Both price labels are written on every path; for owned costumes, where they are
+            // hidden, they are left empty.
+            i_txtCostumePrice.text = strPrice;
+            i_txtDescriptionLock.text = strPrice;
 
             GameObject objCharacterModel = null;
 
-            // Models are keyed by costume ID but looked up here by list index. A costume whose
-            // model failed to load gets no animator and no transform reset.
-            if (m_listCurrentCharacterModels.TryGetValue(nIndex, out objCharacterModel) == true)
+            // Models are keyed by costume ID, so they are looked up by the shown costume's ID. A
+            // costume whose model failed to load gets no animator and no transform reset.
+            if (m_listCurrentCharacterModels.TryGetValue(costumeData.CostumeID, out objCharacterModel) == true)
             {
                 Animator animator = objCharacterModel.GetComponent<Animator>();
                 if (animator != null)
@@ -370,7 +374,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             // The previously shown model goes back to idle0 so that only the current one keeps a
             // replayed animation. An old value of -1 means nothing was shown before, for example
             // after a list rebuild.
-            if(m_oldCostumeID >=0 && m_oldCostumeID != nIndex)
+            if(m_oldCostumeID >=0 && m_oldCostumeID != costumeData.CostumeID)
             {
                 objCharacterModel = null;
                 if (m_listCurrentCharacterModels.TryGetValue(m_oldCostumeID, out objCharacterModel) == true)
@@ -382,7 +386,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
                     }
                 }
             }
-            m_oldCostumeID = nIndex;
+            m_oldCostumeID = costumeData.CostumeID;
         }
 
         //------------------------------------------------------

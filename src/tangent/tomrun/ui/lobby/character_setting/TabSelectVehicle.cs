@@ -145,6 +145,10 @@ namespace tangent.tomrun.ui.lobby.character_setting
                     }
                 }
                 break;
+            case SELECTBUTTON_STATE.BUY_FACEBOOK:
+                // A login reward cannot be bought; as on the costume tab, the button is disabled.
+                i_btnSelect.interactable = false;
+                break;
             }
         }
         #endregion
@@ -395,7 +399,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
             m_vehicleAnimator.Play();
 
             // 최근 자동차 인덱스 강제 선택.
-            i_objVehicleList.SelectItemForce(MyInfo.Instance.CurrentVehicleID);
+            // The carousel takes a position, so the current vehicle ID is looked up in the
+            // position-to-ID array.
+            i_objVehicleList.SelectItemForce(Array.IndexOf(m_arrVehicleIDByDiaplsyIndex, MyInfo.Instance.CurrentVehicleID));
 
             // 회전 애니메이션 플레이.
             StartCoroutine(PlayVehicleAnimation());

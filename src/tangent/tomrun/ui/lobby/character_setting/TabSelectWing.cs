@@ -262,7 +262,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
         private void OnChange_DisplayVehicleFromVehicleList(int _selectedIndex)
         {
-            OnChange_DisplayWing(_selectedIndex);
+            // The panel raises a position; OnChange_DisplayWing takes the wing ID at it.
+            OnChange_DisplayWing(m_arrWingIDByDiaplsyIndex[_selectedIndex]);
         }
       
         /// <summary>
@@ -277,9 +278,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             RectTransform _rtBtnText = this.i_txtWingPrice.GetComponent<RectTransform>();
             bool isSelectableBtn = true;
 
-            // This treats m_nCurrentDisplayWingIndex as a display index, but elsewhere it holds a
-            // wing ID. The two agree only when the sorted IDs are 0..n-1.
-            int _selectedIndex = m_arrWingIDByDiaplsyIndex[m_nCurrentDisplayWingIndex];
+            // m_nCurrentDisplayWingIndex holds a wing ID, as set by OnChange_DisplayWing.
+            int _selectedIndex = m_nCurrentDisplayWingIndex;
 
             VehicleState state = VehicleInventory.Instance.GetVehicleState(_selectedIndex);
             VehicleOptionData optionData = VehicleDataManager.Instance.GetVehicleData(_selectedIndex).GetOption();
@@ -453,6 +453,10 @@ namespace tangent.tomrun.ui.lobby.character_setting
             i_wingList.SelectWingForce(MyInfo.Instance.CurrentVehicleID);
             this.StopAllCoroutines();
 
+            // Subscribed again by the next OnOpen; a closed tab has no models to rebuild.
+            ResourceManager.Instance.OnVehicleModelAcquired -= OnWingModelAcquired;
+            ResourceManager.Instance.OnVehicleModelReleased -= OnWingModelReleased;
+
             ReleaseVehicleModels();
 
             base.Close();
@@ -535,8 +539,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
         }
 
         /// <summary>
-        /// Handlers are added on every open. Nothing shown removes them, so each reopen adds
-        /// another subscription.
+        /// Handlers are added on every open and removed in Close, so each open holds one
+        /// subscription.
         /// </summary>
         protected override void OnOpen()
         {
@@ -613,7 +617,10 @@ namespace tangent.tomrun.ui.common
 
         void OnDestroy()
         {
-
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.ADD, tangent.tomrun.item.ITEM_PREDEFINED_ID.COIN, this.OnChangeCoinAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.CONSUME, tangent.tomrun.item.ITEM_PREDEFINED_ID.COIN, this.OnChangeCoinAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.ADD, tangent.tomrun.item.ITEM_PREDEFINED_ID.PEANUT, this.OnChangeKeyAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.CONSUME, tangent.tomrun.item.ITEM_PREDEFINED_ID.PEANUT, this.OnChangeKeyAmount);
         }
 
         /// <summary>
@@ -696,7 +703,12 @@ namespace tangent.tomrun.ui.common
 
         void OnDestroy()
         {
-
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.ADD, tangent.tomrun.item.ITEM_PREDEFINED_ID.COIN, this.OnChangeCoinAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.CONSUME, tangent.tomrun.item.ITEM_PREDEFINED_ID.COIN, this.OnChangeCoinAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.ADD, tangent.tomrun.item.ITEM_PREDEFINED_ID.PEANUT, this.OnChangeDiaAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.CONSUME, tangent.tomrun.item.ITEM_PREDEFINED_ID.PEANUT, this.OnChangeDiaAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.ADD, tangent.tomrun.item.ITEM_PREDEFINED_ID.T_USE_RIDE, this.OnChangeWingAmount);
+            tangent.tomrun.item.Inventory.Instance.EventManager.RemoveListener(tangent.tomrun.item.InventoryEventType.CONSUME, tangent.tomrun.item.ITEM_PREDEFINED_ID.T_USE_RIDE, this.OnChangeWingAmount);
         }
 
         void OnEnable()
