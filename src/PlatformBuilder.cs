@@ -476,7 +476,7 @@ public class PlatformBuilder : MonoBehaviour {
                         {
                             ++targetLineX;
                         }
-                        else if(coinPos.x >= DynamicPlatform.maxLineX)
+                        else if(targetLineX >= DynamicPlatform.maxLineX)
                         {
                             --targetLineX;
                         }

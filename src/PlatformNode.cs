@@ -100,9 +100,9 @@ public abstract class PlatformNode : TomInGameObject
             else break;
         }
 
-        // A node with no control points gets two, both at the origin, so the equal-points check
-        // below spreads them out.
-        if (controls == null)
+        // A node with no control points (a null or empty array) gets two, both at the origin, so
+        // the equal-points check below spreads them out.
+        if (controls == null || controls.Length == 0)
         {
             controls = new Vector3[2];
             normals = new Vector3[2];
@@ -158,8 +158,8 @@ public abstract class PlatformNode : TomInGameObject
 
         for (int i = 0; i < bones.Count; ++i)
         {
-            // With a single bone this divides by zero; the even spacing needs at least two bones.
-            float t = (1f / (bones.Count - 1)) * i;
+            // A single bone sits at the start of the curve; more are spaced evenly from 0 to 1.
+            float t = bones.Count > 1 ? (1f / (bones.Count - 1)) * i : 0f;
             Vector3 pos, tangent, normal;
             GetPositionAndTangent(t, out pos, out tangent, out normal);
 
@@ -225,13 +225,15 @@ public abstract class PlatformNode : TomInGameObject
 
     public static void CombineMeshes(GameObject go)
     {
-        var filter = go.AddComponent<MeshFilter>();
         var renderer = go.AddComponent<MeshRenderer>();
 
         MeshFilter[] filters = go.GetComponentsInChildren<MeshFilter>();
+        // Added after the children's filters are gathered, so the combined mesh's own filter is not
+        // one of its sources.
+        var filter = go.AddComponent<MeshFilter>();
         CombineInstance[] combine = new CombineInstance[filters.Length];
 
-        HashSet<Material> materials = new HashSet<Material>();
+        List<Material> materials = new List<Material>();
 
 
         for (int i = 0; i < filters.Length; ++i)
@@ -244,19 +246,14 @@ public abstract class PlatformNode : TomInGameObject
             filters[i].gameObject.active = false;
 
             {
+                // Each child's mesh stays its own submesh, drawn with that child's first material.
                 var mats = f.GetComponent<MeshRenderer>().sharedMaterials;
-                for (int j = 0; j < mats.Length; ++j)
-                {
-                    if (mats[j] != null)
-                    {
-                        materials.Add(mats[j]);
-                    }
-                }
+                materials.Add(mats.Length > 0 ? mats[0] : null);
             }
         }
 
         filter.mesh = new Mesh();
-        filter.mesh.CombineMeshes(combine);
+        filter.mesh.CombineMeshes(combine, false);
 
         {
             Material[] m = new Material[materials.Count];

@@ -153,8 +153,8 @@ public class TomFriendController : TomRunnerController
                             var ray = CheckCollision(sphereBottom, sphereBottom + transform.right * 5f, 0f);
                             if (ray.collider == null)
                             {
-                                RaycastHit hit = CheckCollision(sphereBottom, sphereBottom + transform.right * 5f, 0f);
-                                if (hit.collider == null && Util.CheckProbability(50f))
+                                RaycastHit hit = CheckCollision(sphereBottom, sphereBottom - transform.right * 5f, 0f);
+                                if (hit.collider != null || Util.CheckProbability(50f))
                                 {
                                     axis++;
                                 }

@@ -187,9 +187,8 @@ public class TomInGameManager : InGameManager
 		// The int overload of Random.Range excludes the upper bound, so this draws 0, 1 or 2.
 		int newCharacterId = UnityEngine.Random.Range(0, newCharacterCount);
 		if(newCharacterId == MyInfo.Instance.CurrentCharacterID) {
-			// The wrap uses count+1, so a clash with id 2 yields 3, an id outside the 0..2 range
-			// drawn by Random.Range; ids 0 and 1 step to 1 and 2.
-			newCharacterId = (newCharacterId + 1) % (newCharacterCount + 1);
+			// A clash steps to the next id, wrapping within 0..2: 0 to 1, 1 to 2, 2 to 0.
+			newCharacterId = (newCharacterId + 1) % newCharacterCount;
 		}
 		InitFriend(newCharacterId, UnityEngine.Random.Range(0, 5));
 	}

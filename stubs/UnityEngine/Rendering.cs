@@ -36,7 +36,7 @@ namespace UnityEngine
     public partial class Mesh
     {
         /// <summary>Placeholder meshes have no vertices: nothing to combine.</summary>
-        public void CombineMeshes(CombineInstance[] combine)
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true)
         {
         }
     }

@@ -141,4 +141,39 @@ public class RunTests : Fresh
         Assert.True(manager.m_StartGameTime < time + 3f);
         Assert.True(GameDataManager.Instance.RunningData.Coin >= TomInGameConfig.config.goldPocketCoin);
     }
+
+    [Fact]
+    public void JetpackTrailKeepsToTheLanes()
+    {
+        ToLobby();
+        StartRun();
+        DynamicPlatform.Instance.m_builder.AddSpecialCoinPattern(runner.GetPlatformPos(), TomInGameObject.TYPE.Jetpack, 60f, null); // a long flight's trail
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.RunSeconds(1f);
+            foreach (TomInGameItem coin in Object.FindObjectsOfType<TomInGameItem>())
+                Assert.InRange(coin.platformPos.x, DynamicPlatform.minLineX, DynamicPlatform.maxLineX);
+        }
+    }
+
+    [Fact]
+    public void TrackNodesPlaceTheirBones()
+    {
+        // a node of one bone: it sits at the start of the curve
+        PlatformNode one = new GameObject("one").AddComponent<PlatformNodeLine>();
+        Transform bone = new GameObject("Bone001").transform;
+        bone.SetParent(one.transform, false);
+        one.controls = new[] { Vector3.zero, new Vector3(0f, 0f, 40f) };
+        one.normals = new[] { Vector3.up, Vector3.up };
+        one.Setup();
+        Assert.Equal(0f, bone.position.z);
+
+        // a freshly added node, its serialized controls empty: they are laid along its bones
+        PlatformNode fresh = new GameObject("fresh").AddComponent<PlatformNodeLine>();
+        for (int i = 1; i <= 2; i++) new GameObject("Bone00" + i).transform.SetParent(fresh.transform, false);
+        fresh.transform.GetChild(1).localPosition = new Vector3(0f, 0f, 10f);
+        fresh.controls = fresh.normals = new Vector3[0];
+        fresh.Setup();
+        Assert.Equal(new Vector3(0f, 0f, 10f), fresh.controls[1]);
+    }
 }

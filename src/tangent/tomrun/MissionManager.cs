@@ -117,10 +117,12 @@ public class MissionManager {
                 return BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_KEY;
             }
         case Mission.SkipType.ADS:
+            MissionSet missionSet = m_currentMissionSet;
             tomrun.ui.UIManager.Instance.ShowAdRewardVideo((isSuccess) => {
                 if (isSuccess) {
-                    // Runs when the ad finishes, so the current set may have changed by then.
-                    m_currentMissionSet.ForceSkipMission(_mission.Index);
+                    // Runs when the ad finishes: the mission's own set is skipped, which ignores a
+                    // mission that has finished meanwhile.
+                    missionSet.ForceSkipMission(_mission.Index);
                     if (callBack != null) {
                         callBack();
                     }
