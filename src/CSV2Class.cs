@@ -40,7 +40,7 @@ public class CSV2Class<T> where T : CSV2ClassBase, new()
 		{
 			if (string.IsNullOrEmpty(headerElements[i]) || string.Compare(headerElements[i].ToLower(), "end") == 0)
 			{
-				headerElements.RemoveAt(i);
+				headerElements.RemoveAt(i--);
 			}
 		}
 
@@ -63,9 +63,10 @@ public class CSV2Class<T> where T : CSV2ClassBase, new()
 			return;
 		}
 
+		// Cells missing at the end of a short row are empty.
 		for (int i = 0; i < headerElements.Count; i++)
 		{
-			elements[i] = csvList[i];
+			elements[i] = i < csvList.Length ? csvList[i] : string.Empty;
 		}
 
 		Dictionary<string, string> dic = new Dictionary<string, string>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 /// <summary>
@@ -42,12 +43,12 @@ public class CSV2ClassBase
         }
         else if (info.PropertyType == typeof(System.Double))
         {
-            // Double and float parsing follows the current culture's number format.
-            info.SetValue(this, valueExist ? double.Parse(value) : 0.0d, null);
+            // Tables write decimals with a dot, whatever the device's culture.
+            info.SetValue(this, valueExist ? double.Parse(value, CultureInfo.InvariantCulture) : 0.0d, null);
         }
         else if (info.PropertyType == typeof(System.Single))
         {
-            info.SetValue(this, valueExist ? float.Parse(value) : 0.0f, null);
+            info.SetValue(this, valueExist ? float.Parse(value, CultureInfo.InvariantCulture) : 0.0f, null);
         }
         else if (info.PropertyType == typeof(System.Int64))
         {

@@ -27,6 +27,8 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
+        /// <summary>0 while loading (the load happens at once, at its frame's end), 1 when done.</summary>
+        public float progress => isDone ? 1f : 0f;
     }
 
     public sealed class Coroutine

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// The billing path that a real-money purchase rests on.
+// The billing path that a real-money purchase rests on, and the web requests.
 public class ServicesTests : Fresh
 {
     [Fact]
@@ -29,5 +29,18 @@ public class ServicesTests : Fresh
         Assert.Equal(BillingManager.BILLING_RESULT.Success, results[1].Item2);
         Assert.Equal(id, results[1].Item1.ID);
         Assert.Equal(id + ";0", SharedData.Instance.inAppPurchaseState);   // paid, not yet granted
+    }
+
+    [Fact]
+    public void AWebRequestTimesOutAfterItsSeconds()
+    {
+        var server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); // takes the request, never answers
+        server.Start();
+        Engine.HostMap["slow.example"] = server.LocalEndpoint.ToString();
+        bool? timedOut = null;
+        new GameObject("WWW").AddComponent<tangent.tomrun.www.WWWManager>().RequestWWW_Get("http://slow.example/", (t, www) => timedOut = t, 1f);
+        Engine.RunSeconds(1.1f);
+        server.Stop();
+        Assert.True(timedOut);
     }
 }

@@ -56,6 +56,10 @@ public class StartTests : Fresh
         Assert.True(Engine.RunUntil(InLobby, 30), "lobby again");
         Assert.Equal(costumes, tangent.tomrun.data.CostumeDataManager.Instance.GetCostumeDataByCharacterID(0).Count); // replaced, not added to
         Assert.NotNull(tangent.tomrun.data.MysteryBoxDataManager.Instance.PickReward(ITEM_PREDEFINED_ID.T_RANDOM_BOX, 0)); // the second box's clear leaves the first
+        Play("tap", "wait 1");
+        var weekly = tangent.tomrun.data.WeeklyEventManager.Instance;
+        while (!weekly.IsDone) weekly.ObtainItem(); // heard by this run's GameDataManager only, not the dropped one
+        Assert.True(tangent.tomrun.data.GameDataManager.Instance.RunningData.IsCompleteWeeklyEvent);
         Assert.Empty(Engine.Exceptions);
     }
 

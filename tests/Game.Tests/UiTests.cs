@@ -54,13 +54,16 @@ public class UiTests : Fresh
     {
         new MysteryBoxDataLoader(ITEM_PREDEFINED_ID.T_RANDOM_BOX).SetData("ItemID,CountMax,CountMin,Weight_COMMON,Weight_AD\nCOIN,101,100,3,0\nPEANUT,3,1,1,1");
         var drawn = new Dictionary<ITEM_PREDEFINED_ID, int>();
+        var counts = new HashSet<int>();
         for (int i = 0; i < 4000; i++)
         {
             var reward = MysteryBoxDataManager.Instance.PickReward(ITEM_PREDEFINED_ID.T_RANDOM_BOX, (int)MysteryBoxManager.MysteryBoxType.COMMON);
             drawn[reward.ItemID] = drawn.TryGetValue(reward.ItemID, out int n) ? n + 1 : 1;
-            Assert.InRange(reward.ItemCount, reward.ItemID == ITEM_PREDEFINED_ID.COIN ? 100 : 1, reward.ItemID == ITEM_PREDEFINED_ID.COIN ? 100 : 2);
+            Assert.InRange(reward.ItemCount, reward.ItemID == ITEM_PREDEFINED_ID.COIN ? 100 : 1, reward.ItemID == ITEM_PREDEFINED_ID.COIN ? 101 : 3);
+            counts.Add(reward.ItemCount);
         }
         Assert.InRange(drawn[ITEM_PREDEFINED_ID.COIN], 2800, 3200);  // 3 : 1
+        Assert.True(counts.Contains(101) && counts.Contains(3));       // each row's CountMax is drawn too
         for (int i = 0; i < 50; i++)   // a zero weight is never drawn
             Assert.Equal(ITEM_PREDEFINED_ID.PEANUT, MysteryBoxDataManager.Instance.PickReward(ITEM_PREDEFINED_ID.T_RANDOM_BOX, (int)MysteryBoxManager.MysteryBoxType.AD).ItemID);
     }

@@ -38,7 +38,14 @@ namespace tangent.tomrun.data
 		private static string[] SplitWithDoubleQuote (string str, char ch)
 		{
 			Regex re = new Regex (string.Format ("{0}(?=(?:[^\"]*\"[^\"]*\")*(?![^\"]*\"))", ch));
- 			return re.Split (str);
+			string[] cells = re.Split (str);
+			// A quoted cell keeps its text without the quotes; a doubled quote inside stands for one.
+			for(int i=0; i<cells.Length; i++){
+				if(cells[i].Length > 1 && cells[i].StartsWith ("\"") && cells[i].EndsWith ("\"")){
+					cells[i] = cells[i].Substring (1, cells[i].Length - 2).Replace ("\"\"", "\"");
+				}
+			}
+			return cells;
 		}
 		
 		private static JsonData GetJson<T> ( string strCSV){
@@ -68,8 +75,8 @@ namespace tangent.tomrun.data
 							content["___i"] = t.GetElementType().FullName;
 						}
 						for(int j=0; j<header.Length; j++){
-							string val = contain[j];
-							// Empty cells are left out, so those members keep their defaults.
+							string val = j < contain.Length ? contain[j] : null;
+							// Empty or missing cells are left out, so those members keep their defaults.
 							if(!string.IsNullOrEmpty (val)){
 								content[header[j]] = val;
 							}
@@ -81,7 +88,7 @@ namespace tangent.tomrun.data
 				}else{
 					string[] contains = SplitWithDoubleQuote (lines[1], ',');
 					for(int i=0; i<header.Length; i++){
-						string val = contains[i];
+						string val = i < contains.Length ? contains[i] : null;
 						if(!string.IsNullOrEmpty (val)){
 							json[header[i]] = val;				
 						}

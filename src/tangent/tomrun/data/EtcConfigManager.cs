@@ -42,7 +42,7 @@ namespace tangent.tomrun.data
 
 		public float GetFloat(string strKey)
 		{
-			return float.Parse(GetValue(strKey));
+			return float.Parse(GetValue(strKey), System.Globalization.CultureInfo.InvariantCulture);
 		}//
 
 		public string GetString(string strKey)

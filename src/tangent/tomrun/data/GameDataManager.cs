@@ -54,8 +54,8 @@ namespace tangent.tomrun.data
 		private System.Collections.Generic.Dictionary<int, float> m_dicInstantItemDuration;
 
 		/// <summary>
-		/// Inventory and weekly-event listeners are attached once per instance. Nothing in this
-		/// class detaches them, so an instance dropped by DataClear stays subscribed.
+		/// Inventory and weekly-event listeners are attached once per instance; DataClear detaches
+		/// them before it drops the instance.
 		/// </summary>
 		private GameDataManager()
 		{
@@ -88,6 +88,13 @@ namespace tangent.tomrun.data
 		/// </summary>
 		public void DataClear()
 		{
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_MEGA_HEAD_START, OnUseMegaHeadStart);
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_2X_OBTAIN_START, OnUse2XObtainStart);
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_RIDE_TIME_BOOSTER, OnUseRideTimeBooster);
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_RIDE_COOLTIME_REDUCER, OnUseRideCooltimeReducer);
+			Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE, OnAdd_ScoreMultiplier_Base);
+			WeeklyEventManager.Instance.OnWeeklyEventComplete -= OnComplete_WeeklyEvent;
+
 			OnChangeCoin = null;
 			OnChangeScore = null;
 			OnChangeScoreMultiplier = null;

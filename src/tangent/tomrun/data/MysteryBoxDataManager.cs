@@ -83,6 +83,9 @@ namespace tangent.tomrun.data
 		/// </summary>
 		private class MysteryBoxLottery
 		{
+			// One generator for every pick: generators made in quick succession can share a seed.
+			private static readonly System.Random s_rand = new System.Random();
+
 			private int m_weightSum;
 			MysteryBoxWeightIndex[] m_arrMysteryBoxWeightIndex;
 
@@ -136,7 +139,7 @@ namespace tangent.tomrun.data
 			public MysteryBoxManager.MysteryBoxReward PickReward(int nMysteryBoxType)
 			{
 				MysteryBoxManager.MysteryBoxReward reward = null;
-				System.Random rand = new System.Random();
+				System.Random rand = s_rand;
 
 				int nWeightSum = m_listWeightSum[nMysteryBoxType];
 				// Rolls 1..sum inclusive, so each row owns exactly its weight's worth of values.
@@ -151,9 +154,9 @@ namespace tangent.tomrun.data
 
 						if (listWeightIndex[i].ItemData.CountMax > listWeightIndex[i].ItemData.CountMin)
 						{
-							// Random.Next excludes its upper bound, so this yields
-							// CountMin..CountMax-1.
-							nCount = rand.Next(listWeightIndex[i].ItemData.CountMin, listWeightIndex[i].ItemData.CountMax);
+							// Random.Next excludes its upper bound, so CountMax + 1 yields
+							// CountMin..CountMax.
+							nCount = rand.Next(listWeightIndex[i].ItemData.CountMin, listWeightIndex[i].ItemData.CountMax + 1);
 						}//if
 
 						int nConvert = ItemDataCSV.ConvertItemId(listWeightIndex[i].ItemData.ItemID);

@@ -112,7 +112,7 @@ namespace tangent.tomrun.loading
 					return;
 				}
 				// After FinishInitBilling the bar starts at 50 and fills the remaining 50 in
-				// proportion to fillAmountOfFillImage, read back from the slider; a slider value
+				// proportion to fillAmountOfFillImage, the scene load's progress; a progress
 				// of 0.6 gives 50 + 30 = 80.
 				int num = (int)stepOfLoading + (int)(fillAmountOfFillImage * (float)(100 - (int)stepOfLoading));
 				setfillAmountOfFillImage(num);
@@ -391,7 +391,7 @@ namespace tangent.tomrun.loading
 			AsyncOperation async = SceneManager.LoadSceneAsync("Main");
 			while (!async.isDone)
 			{
-				this.fillAmountOfFillImage = this.sliderLoading.value;
+				this.fillAmountOfFillImage = async.progress;
 				yield return null;
 			}
 			this.m_bShowLoadingAnimation = false;

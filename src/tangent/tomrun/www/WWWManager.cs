@@ -56,10 +56,9 @@ namespace tangent.tomrun.www
                     break;
                 }
 
-                // Subtracts the fixed physics step, not the real frame time, so the timeout counts
-                // frames times fixedDeltaTime; at 0.02 and 60 fps, 5 seconds lasts about 250
-                // frames, roughly 4.2 seconds.
-                fTimeout -= Time.fixedDeltaTime;
+                // Subtracts the real time of the frame, so the timeout lasts its seconds at any
+                // frame rate and while the game is paused.
+                fTimeout -= Time.unscaledDeltaTime;
                 yield return null;
             }
 
