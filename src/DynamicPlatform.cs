@@ -104,13 +104,13 @@ public class DynamicPlatform : MonoBehaviour
                 // and placed at the end of the newest segment.
                 if (Util.CheckProbability(10f))
                 {
-                    Transform go = defaultPool.Spawn("Balloon");
+                    Transform balloon = defaultPool.Spawn("Balloon");
                     PlatformNode node = TheLatest();
-                    Vector3 speed = node.GetMax();
-                    speed.y = UnityEngine.Random.Range(10, 20);
-                    speed.x = UnityEngine.Random.Range(-5, 5);
-                    go.parent = node.transform;
-                    TomInGameObject.UpdateTransform(go, speed, true);
+                    Vector3 balloonPos = node.GetMax();
+                    balloonPos.y = UnityEngine.Random.Range(10, 20);
+                    balloonPos.x = UnityEngine.Random.Range(-5, 5);
+                    balloon.parent = node.transform;
+                    TomInGameObject.UpdateTransform(balloon, balloonPos, true);
                 }
             }
             m_playerPos = pos;

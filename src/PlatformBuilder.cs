@@ -191,9 +191,9 @@ public class PlatformBuilder : MonoBehaviour {
                 m_platformQueue.Enqueue("tunnel_mini");
             }
 
-            string str = m_platformQueue.Dequeue();
+            string nextPlatformName = m_platformQueue.Dequeue();
 
-            n = DynamicPlatform.Instance.defaultPool.Spawn(str).GetComponent<PlatformNode>();
+            n = DynamicPlatform.Instance.defaultPool.Spawn(nextPlatformName).GetComponent<PlatformNode>();
             n.gameObject.SetActive(true);
             n.Optimize();
 
@@ -207,7 +207,7 @@ public class PlatformBuilder : MonoBehaviour {
                 tunnerOpenDoor = tunnelGate.openGateIndex;
             }
 
-            n.name = str;
+            n.name = nextPlatformName;
             DynamicPlatform.Instance.Add(n);
         }
         return n;
@@ -261,7 +261,7 @@ public class PlatformBuilder : MonoBehaviour {
         string key = DynamicPlatform.Instance.m_PatternType.ToString();
         bool isTunnelStartPlatform = IsTunnelStartPlatform(p);
 
-        PlatformDataLoader.Row retPrev = null;
+        PlatformDataLoader.Row row = null;
 
         // While the runner is in a gold pocket, every call clears the queue, so each row comes
         // fresh from the "GoldPocket" pattern.
@@ -344,7 +344,7 @@ public class PlatformBuilder : MonoBehaviour {
 
         // The queue is never empty here unless no loader exists or the fetched pattern has no
         // rows; in either case Dequeue throws.
-        retPrev = obstacleQueue.Dequeue();
+        row = obstacleQueue.Dequeue();
 
         // The Start pattern plays only once. When its last row has been taken, later platforms
         // switch to VeryEasy.
@@ -362,7 +362,7 @@ public class PlatformBuilder : MonoBehaviour {
             nextRow = null;
         }
 
-        return retPrev;
+        return row;
     }
     
     public bool IsTunnelStartPlatform(PlatformNode p)
@@ -390,9 +390,9 @@ public class PlatformBuilder : MonoBehaviour {
     {
         // Distance still to be flown, from current speed times remaining jetpack time. It becomes
         // negative once the time has passed.
-        float timeToEnd = runner.moveSpeed * (jetpackEndingTime - Time.time);
+        float distanceToEnd = runner.moveSpeed * (jetpackEndingTime - Time.time);
 
-        return runner.GetPlatformPos().z + timeToEnd;
+        return runner.GetPlatformPos().z + distanceToEnd;
     }
 
     public void UpdateJetpackDuration(float remains)
@@ -655,14 +655,13 @@ public class PlatformBuilder : MonoBehaviour {
 
                 // GetPlatformRowData
                 PlatformDataLoader.Row nextRow;
-                PlatformDataLoader.Row retPrev = GetPlatformRowData(cur, justChanged, out nextRow);
+                PlatformDataLoader.Row row = GetPlatformRowData(cur, justChanged, out nextRow);
 
                 // The three entries are the left, middle and right lanes, placed at x = -1, 0 and
                 // 1.
-                string[] pattern		 = { retPrev.path0, retPrev.path1, retPrev.path2 };
-                // Despite its name, this holds the next row's lanes. It is used to shape coins
-                // ahead of a jump obstacle.
-                string[] prevPattern 	 = { nextRow == null ? null : nextRow.path0, nextRow == null ? null : nextRow.path1, nextRow == null ? null : nextRow.path2 };
+                string[] pattern		 = { row.path0, row.path1, row.path2 };
+                // The next row's lanes, used to shape coins ahead of a jump obstacle.
+                string[] nextPattern 	 = { nextRow == null ? null : nextRow.path0, nextRow == null ? null : nextRow.path1, nextRow == null ? null : nextRow.path2 };
                
                 var obj = new PlatformObject { m_z = posZ, m_objectsName = pattern };
                 obj.m_objs = new TomInGameObject[3];
@@ -680,10 +679,10 @@ public class PlatformBuilder : MonoBehaviour {
                 for(int i = 0; i < pattern.Length; ++i)
                 {
                     Vector3 pos = new Vector3(i - 1, 0f, posZ);
-                    string t1 = pattern[i];
+                    string objectName = pattern[i];
                     TomInGameObject.TYPE type = TomInGameObject.TYPE.None;
 
-                    PatternItemData pItemData = PatternItemDataManager.Instance.GetPatternItemData(t1);
+                    PatternItemData pItemData = PatternItemDataManager.Instance.GetPatternItemData(objectName);
                     if(pItemData != null)
                     {
                         type = pItemData.type;
@@ -693,17 +692,17 @@ public class PlatformBuilder : MonoBehaviour {
                         }
                     }
 
-                    string t2 = t1;
-                    if(!string.IsNullOrEmpty(t2))
+                    string prefix = objectName;
+                    if(!string.IsNullOrEmpty(prefix))
                     {
                         // Only the part before the first underscore chooses the case, so for
                         // example "B_c" is handled as a bus with its suffix.
-                        t2 = t1.Split('_')[0];
+                        prefix = objectName.Split('_')[0];
                     }
 
-                    if(t2 != null)
+                    if(prefix != null)
                     {
-                        switch(t2)
+                        switch(prefix)
                         {
                         case "Coin":
                             Vector3 coinPos= new Vector3(0.0f, 1.0f, pos.z);
@@ -711,7 +710,7 @@ public class PlatformBuilder : MonoBehaviour {
 
                             if(nextRow != null)
                             {
-                                string p = prevPattern[i];
+                                string p = nextPattern[i];
                                 if(p == "JO")
                                 {
                                     coinPos.y = 1.0f;
@@ -833,13 +832,13 @@ public class PlatformBuilder : MonoBehaviour {
     public void SetBus(Transform t, string[] pName, ref Bus[] lastBus, int x, Vector3 pos, PlatformObject platformObject)
     {
         float pDir = 0.0f;
-        int barCountPerLane = 1;                    // 한 트랙에 놓일 수 있는 버스 개수.
+        int busCountPerLane = 1;                    // 한 트랙에 놓일 수 있는 버스 개수.
         bool isBus = pName[0] == "B" || pName[0] == "B2" || pName[0] == "SB";
                                 
         if(isBus)
         {
             pDir = (pName[0] == "B2") ? 2.0f : 1.0f;
-            barCountPerLane = 2;
+            busCountPerLane = 2;
         }
         else
         {
@@ -848,13 +847,13 @@ public class PlatformBuilder : MonoBehaviour {
                                     
         bool hasBanner = pName[0] == "SB";
 
-        for(int i = 0; i < barCountPerLane; ++i)
+        for(int i = 0; i < busCountPerLane; ++i)
         {
             Transform parent = null;
             Bus bus = null;
 
             // 어떤종류의 버스를 놓을지 결정
-            string str;
+            string busType;
 
             // 버스 줄 어느 라인 인가
             // 버스의 옆전이 직전에 스폰된 버스의 옆전보다 수치가 낮거나 같은 위치
@@ -879,11 +878,11 @@ public class PlatformBuilder : MonoBehaviour {
                 if (bus != null)
                 {
                     // 직전 버스 사용
-                    str = bus.GetBusType();
+                    busType = bus.GetBusType();
                 }
                 else
                 {
-                    str = (Util.CheckProbability(50) == true) ? "BusStatic" : "BusStatic2";
+                    busType = (Util.CheckProbability(50) == true) ? "BusStatic" : "BusStatic2";
                 }
 
                 randomHeight = true;
@@ -892,28 +891,28 @@ public class PlatformBuilder : MonoBehaviour {
             {
                 if (bus == null)
                 {
-                    str = "BusHead";
+                    busType = "BusHead";
                 }
                 else
                 {
-                    str = "Bus";
+                    busType = "Bus";
                 }
 
                 randomHeight = true;
             }
             else
             {
-                str = "Bus.Old";
+                busType = "Bus.Old";
                 randomHeight = true;
             }
             
-            parent = DynamicPlatform.Instance.defaultPool.Spawn(str);
+            parent = DynamicPlatform.Instance.defaultPool.Spawn(busType);
             parent.parent = t;
             
             Bus b = parent.GetComponent<Bus>();
             // Buses take two cars per row unit, so the second car is set half a unit further along
             // z.
-            b.Init(pos + Vector3.forward * i * TomInGameConfig.config.patternUnitSize / barCountPerLane, pDir, str, hasBanner);
+            b.Init(pos + Vector3.forward * i * TomInGameConfig.config.patternUnitSize / busCountPerLane, pDir, busType, hasBanner);
 
             if(bus != null)
             {

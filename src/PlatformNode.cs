@@ -86,10 +86,8 @@ public abstract class PlatformNode : TomInGameObject
     {
         var childs = GetComponentsInChildren<Transform>();
 
-        int b = 64;
-
         bones.Clear();
-        for (int c = 0; c < b; ++c)
+        for (int c = 0; c < 64; ++c)
         {
             string name = string.Format("Bone{0:000}", c + 1);
             Transform t = Array.Find(childs, delegate(Transform d) { return d.name == name; });
