@@ -106,10 +106,10 @@ public class GoldPocketCoin : MonoBehaviour
 
     void Despawn()
     {
-        Transform obj = EffectManager.Instance.effectPool.Spawn("FX_GoldPocket_Coin_Explosion");
-        obj.SetParent(m_effectParent);
-        obj.localPosition = Vector3.zero;
-        EffectManager.Instance.Despawn(obj.gameObject, 1.5f);
+        Transform explosion = EffectManager.Instance.effectPool.Spawn("FX_GoldPocket_Coin_Explosion");
+        explosion.SetParent(m_effectParent);
+        explosion.localPosition = Vector3.zero;
+        EffectManager.Instance.Despawn(explosion.gameObject, 1.5f);
         DynamicPlatform.Instance.defaultPool.Despawn(m_tran);
         if (m_state == GoldPocketController.State.End)
             tangent.tomrun.ui.game.GameUIManager.Instance.ObtainGoldPocketCoin((int)(TomInGameConfig.config.goldPocketCoin * 0.05f));

@@ -114,32 +114,32 @@ public class TomFriendController : TomRunnerController
 
             // A lane index is taken from x, and an "L" entry within one lane of it pulls the
             // chosen lane onto it.
-            int axis = (int)platformPos.x;
+            int lane = (int)platformPos.x;
             for (int i = 0; i < m_focusedPlatformObject.m_objectsName.Length; i++)
             {
                 if (m_focusedPlatformObject.m_objectsName[i] == "L")
                 {
                     int j = i - 1;
-                    if (Mathf.Abs(j - axis) <= 1)
+                    if (Mathf.Abs(j - lane) <= 1)
                     {
-                        axis = i - 1;
+                        lane = i - 1;
                     }
                 }
             }
 
             // The names array has one entry before the lanes, so lane -1 reads index 0.
-            string objectName = m_focusedPlatformObject.m_objectsName[axis + 1];
-            string _name = objectName;
+            string objectName = m_focusedPlatformObject.m_objectsName[lane + 1];
+            string prefix = objectName;
 
             if (!
-                string.IsNullOrEmpty(_name))
+                string.IsNullOrEmpty(prefix))
             {
                 // Only the prefix before the first underscore picks the reaction. Example:
                 // "B2_red" is handled as "B2".
-                _name = objectName.Split('_')[0];
+                prefix = objectName.Split('_')[0];
             }
 
-            switch (_name)
+            switch (prefix)
             {
                 case "B":
                 case "B2":
@@ -150,17 +150,17 @@ public class TomFriendController : TomRunnerController
                     {
                         if (m_footholdObject != null && m_footholdObject.m_type != TYPE.Slope && !isSideMoving)
                         {
-                            var ray = CheckCollision(sphereBottom, sphereBottom + transform.right * 5f, 0f);
-                            if (ray.collider == null)
+                            var rightHit = CheckCollision(sphereBottom, sphereBottom + transform.right * 5f, 0f);
+                            if (rightHit.collider == null)
                             {
                                 RaycastHit hit = CheckCollision(sphereBottom, sphereBottom - transform.right * 5f, 0f);
                                 if (hit.collider != null || Util.CheckProbability(50f))
                                 {
-                                    axis++;
+                                    lane++;
                                 }
-                                else axis--;
+                                else lane--;
                             }
-                            else axis--;
+                            else lane--;
                         }
                     }
                     break;
@@ -169,8 +169,8 @@ public class TomFriendController : TomRunnerController
                         RaycastHit hit = CheckCollision(sphereBottom, sphereBottom + transform.right * 5f, 0f);
 
                         if (hit.collider == null)
-                            axis++;
-                        else axis--;
+                            lane++;
+                        else lane--;
                     }
                     break;
                 case "JO":
@@ -199,13 +199,13 @@ public class TomFriendController : TomRunnerController
 
             if (!isSideMoving)
             {
-                // Steps one lane at a time toward axis, and only when no side move is already
+                // Steps one lane at a time toward that lane, and only when no side move is already
                 // running.
-                if (targetX > axis)
+                if (targetX > lane)
                 {
                     Left();
                 }
-                else if (targetX < axis)
+                else if (targetX < lane)
                 {
                     Right();
                 }

@@ -107,16 +107,16 @@ public class TomInGameCamera : MonoBehaviour
 
             // The camera is placed from the stored in-game center, not from the runner's own
             // position, with a lateral offset of 3.3 times cameraX.
-            var pp = ingameCenter + root.right * cameraX * 3.3f * (1f) + cameraY * m_target.GetGravity();
+            var cameraPos = ingameCenter + root.right * cameraX * 3.3f + cameraY * m_target.GetGravity();
 
-            m_cameraBase.position = pp;
+            m_cameraBase.position = cameraPos;
 
             // The offset moves at most 10 units per frame toward its target.
             currentCameraTargetOffset = Vector3.MoveTowards(currentCameraTargetOffset, cameraTargetOffset, 10f);
 
             var targetlookAt = ingameCenter + root.forward * currentCameraTargetOffset.z + root.up * currentCameraTargetOffset.y + root.right * currentCameraTargetOffset.x;
 
-            m_cameraBase.rotation = Quaternion.LookRotation(targetlookAt - pp, root.up);
+            m_cameraBase.rotation = Quaternion.LookRotation(targetlookAt - cameraPos, root.up);
         }
 
         // Checks 10 units ahead for a bridge.

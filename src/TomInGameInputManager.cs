@@ -12,37 +12,37 @@ public class TomInGameInputManager : MonoBehaviour {
 	public float minSwipeInch = 0.03f;
 
 	private void Start () {
-        float tempDpi = 200.0f;
+        float dpi = 200.0f;
         if (Screen.dpi != 0)
         {
-            tempDpi = Screen.dpi;
+            dpi = Screen.dpi;
         }
 		
 		// Swipe threshold in pixels scales with screen density, so 0.03 inch at 200 dpi is 6
 		// pixels; 200 is used when Screen.dpi reports 0.
-		minSwipeDistancePixels = minSwipeInch * tempDpi;
+		minSwipeDistancePixels = minSwipeInch * dpi;
 		runner = GetComponent<TomRunnerController>();
         // Any failure wiring the pointer events is logged instead of thrown, so the rest of Start
         // still runs and the pause and resume handlers are still attached.
         try
         {
-            UnityEngine.EventSystems.EventTrigger.Entry entry = new UnityEngine.EventSystems.EventTrigger.Entry();
+            UnityEngine.EventSystems.EventTrigger.Entry pointerDownEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
 
-            entry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
-            entry.callback.AddListener((data) => { OnPointerDown((UnityEngine.EventSystems.PointerEventData)data); });
-            i_eventTrigger.triggers.Add(entry);
+            pointerDownEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown;
+            pointerDownEntry.callback.AddListener((data) => { OnPointerDown((UnityEngine.EventSystems.PointerEventData)data); });
+            i_eventTrigger.triggers.Add(pointerDownEntry);
 
-            UnityEngine.EventSystems.EventTrigger.Entry entry2 = new UnityEngine.EventSystems.EventTrigger.Entry();
+            UnityEngine.EventSystems.EventTrigger.Entry pointerUpEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
 
-            entry2.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
-            entry2.callback.AddListener((data) => { OnPointerUp((UnityEngine.EventSystems.PointerEventData)data); });
-            i_eventTrigger.triggers.Add(entry2);
+            pointerUpEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp;
+            pointerUpEntry.callback.AddListener((data) => { OnPointerUp((UnityEngine.EventSystems.PointerEventData)data); });
+            i_eventTrigger.triggers.Add(pointerUpEntry);
 
-            UnityEngine.EventSystems.EventTrigger.Entry entry3 = new UnityEngine.EventSystems.EventTrigger.Entry();
+            UnityEngine.EventSystems.EventTrigger.Entry dragEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
 
-            entry3.eventID = UnityEngine.EventSystems.EventTriggerType.Drag;
-            entry3.callback.AddListener((data) => { Drag((UnityEngine.EventSystems.PointerEventData)data); });
-            i_eventTrigger.triggers.Add(entry3);
+            dragEntry.eventID = UnityEngine.EventSystems.EventTriggerType.Drag;
+            dragEntry.callback.AddListener((data) => { Drag((UnityEngine.EventSystems.PointerEventData)data); });
+            i_eventTrigger.triggers.Add(dragEntry);
         }
         catch
         {

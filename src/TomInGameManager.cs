@@ -264,7 +264,7 @@ public class TomInGameManager : InGameManager
 		if(m_megaHeadUseCount > 0)
 			duration += EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Base");
 		if(m_megaHeadUseCount > 1 )
-			duration += EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta") * (float)(m_megaHeadUseCount - 1);
+			duration += EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Delta") * (m_megaHeadUseCount - 1);
 		
 		m_megaHeadStartItemEndTime = m_megaHeadStartItemStartTime + duration;
 		
@@ -586,9 +586,9 @@ public class TomInGameManager : InGameManager
 			PatternItemData rpData = PatternItemDataManager.Instance.GetPatternItemData(TomInGameObject.TYPE.Coin.ToString());
 			var itemInst = DynamicPlatform.Instance.AddItem(rpData, platformPos + Vector3.forward * UnityEngine.Random.Range(5f, 15f)
 			                                 + UnityEngine.Random.insideUnitSphere, TomInGameObject.TYPE.Coin);
-			var itemInst2 = itemInst.GetComponent<TomInGameItem>();
-			itemInst2.AddForce(UnityEngine.Random.insideUnitSphere * 3 + Vector3.up * 5 + Vector3.forward * 10);
-			itemInst2.SetMagnetized(m_runner.transform, Vector3.zero);
+			var coin = itemInst.GetComponent<TomInGameItem>();
+			coin.AddForce(UnityEngine.Random.insideUnitSphere * 3 + Vector3.up * 5 + Vector3.forward * 10);
+			coin.SetMagnetized(m_runner.transform, Vector3.zero);
 		}
 
 		// The task manager is credited with the full count at once, whether or not the coins are
