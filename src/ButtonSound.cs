@@ -22,7 +22,6 @@ public class ButtonSound : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.I
     public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
     {
         if (m_bInhibitClickSound) return;
-        var nEffectId = tangent.tomrun.sound.SoundManager.EFFECT.Button;
-        tangent.tomrun.sound.SoundManager.Instance.PlayEffect(nEffectId);
+        tangent.tomrun.sound.SoundManager.Instance.PlayEffect(tangent.tomrun.sound.SoundManager.EFFECT.Button);
     }
 }

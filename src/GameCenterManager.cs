@@ -88,19 +88,19 @@ public class GameCenterManager : MonoBehaviour
 		switch (_eventTypeID)
 		{
 			case USERTASK_EVENT_TYPE.COMPLETE_DAILY_MISSION:
-				Social.ReportProgress("CgkIv8iQwfsJEAIQAg", (double)score, null);
+				Social.ReportProgress("CgkIv8iQwfsJEAIQAg", score, null);
 				break;
 			case USERTASK_EVENT_TYPE.COMPLETE_SUB_MISSION:
-				Social.ReportProgress("CgkIv8iQwfsJEAIQAQ", (double)score, null);
+				Social.ReportProgress("CgkIv8iQwfsJEAIQAQ", score, null);
 				break;
 			case USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND:
-				Social.ReportProgress("CgkIv8iQwfsJEAIQBA", (double)score, null);
+				Social.ReportProgress("CgkIv8iQwfsJEAIQBA", score, null);
 				break;
 			case USERTASK_EVENT_TYPE.AWARD_HUNTER:
-				Social.ReportProgress("CgkIv8iQwfsJEAIQBQ", (double)score, null);
+				Social.ReportProgress("CgkIv8iQwfsJEAIQBQ", score, null);
 				break;
 			case USERTASK_EVENT_TYPE.OBTAIN_COSTUME:
-				Social.ReportProgress("CgkIv8iQwfsJEAIQAw", (double)score, null);
+				Social.ReportProgress("CgkIv8iQwfsJEAIQAw", score, null);
 				break;
 		}
 	}

@@ -35,18 +35,18 @@ public class LocalizeInitializer : MonoBehaviour
 	private string GetLocalLanguage()
 	{
 		Debug.Log("LocalizeInitializer_GetLocalLanguage===================");
-		string empty = string.Empty;
+		string langCode = string.Empty;
 		try
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass("java.util.Locale");
-			empty = androidJavaClass.CallStatic<AndroidJavaObject>("getDefault", new object[0]).Call<string>("getLanguage", new object[0]);
+			langCode = androidJavaClass.CallStatic<AndroidJavaObject>("getDefault", new object[0]).Call<string>("getLanguage", new object[0]);
 		}
 		catch (Exception)
 		{
 			// Any failure of the Java locale call is treated as English.
-			empty = "en";
+			langCode = "en";
 		}
-		return this.GetStringByLanguage(empty);
+		return this.GetStringByLanguage(langCode);
 	}
 	/// <summary>
 	/// Lowercases the code before matching; any code not listed falls back to English.
@@ -55,8 +55,7 @@ public class LocalizeInitializer : MonoBehaviour
 	{
 		Debug.Log("LocalizeInitializer_GetStringByLanguage===================");
 		Debug.Log("langCode : " + langCode.ToLower());
-		string text = langCode.ToLower();
-		switch (text)
+		switch (langCode.ToLower())
 		{
 		case "ko":
 			return "Korean";
