@@ -222,87 +222,87 @@ namespace tangent.tomrun.data
             {
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1683585220,
+                    m_nGID = (int)DataGID.GameDataGID.ETC_CONFIG,
                     m_objLoader = new EtcConfigDataLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 0,
+                    m_nGID = (int)DataGID.GameDataGID.CHARACTER,
                     m_objLoader = CharacterDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 2002607933,
+                    m_nGID = (int)DataGID.GameDataGID.ITEM,
                     m_objLoader = ItemDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1786411910,
+                    m_nGID = (int)DataGID.GameDataGID.COSTUME,
                     m_objLoader = CostumeDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 502841161,
+                    m_nGID = (int)DataGID.GameDataGID.DAILY_MISSION,
                     m_objLoader = DailyMissionDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1873096908,
+                    m_nGID = (int)DataGID.GameDataGID.DAILY_MISSION_REWARD,
                     m_objLoader = new DailyMissionRewardLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1891393097,
+                    m_nGID = (int)DataGID.GameDataGID.MISSION_SET,
                     m_objLoader = new MissionSetDataLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 282804844,
+                    m_nGID = (int)DataGID.GameDataGID.MISSION,
                     m_objLoader = new MissionDataLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1930809870,
+                    m_nGID = (int)DataGID.GameDataGID.ACHIEVEMENT,
                     m_objLoader = new AchievementDataLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1662693836,
+                    m_nGID = (int)DataGID.GameDataGID.WEEKLY_EVENT,
                     m_objLoader = WeeklyEventManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 2058892670,
+                    m_nGID = (int)DataGID.GameDataGID.PRODUCT,
                     m_objLoader = ProductDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1425593076,
+                    m_nGID = (int)DataGID.GameDataGID.INSTANT_ITEM_DURATION,
                     m_objLoader = InstantItemDurationDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1107150586,
+                    m_nGID = (int)DataGID.GameDataGID.VEHICLE,
                     m_objLoader = VehicleDataManager.Instance,
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1070308443,
+                    m_nGID = (int)DataGID.GameDataGID.RANDOM_BOX,
                     m_objLoader = new MysteryBoxDataLoader( ITEM_PREDEFINED_ID.T_RANDOM_BOX ),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 962682540,
+                    m_nGID = (int)DataGID.GameDataGID.SUPER_RANDOM_BOX,
                     m_objLoader = new MysteryBoxDataLoader( ITEM_PREDEFINED_ID.T_SUPER_RANDOM_BOX ),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 596576910,
+                    m_nGID = (int)DataGID.GameDataGID.EARN_COIN,
                     m_objLoader = new EarnCoinDataLoader(),
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.GAME,
-                    m_nGID = 1525214013,
+                    m_nGID = (int)DataGID.GameDataGID.TOY,
                     m_objLoader = ToyDataManager.Instance,
                 },
 
@@ -318,7 +318,7 @@ namespace tangent.tomrun.data
                 },
                 new DataLoaderInfo{
                     m_eType = DataLoaderInfo.DataType.STRING,
-                    m_nGID = 1787357625,
+                    m_nGID = (int)DataGID.StringDataGID.UI,
                     m_objLoader = new DisplayStringDataLoader(DataGID.StringDataGID.UI, DISPLAYSTRING_CATEGORY_TYPE.UI),
                 },
                 new DataLoaderInfo{
