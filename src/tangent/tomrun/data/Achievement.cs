@@ -88,7 +88,7 @@ namespace tangent.tomrun.data
 		{
 			// For event type 25 the complete count is divided by 1000 before formatting. For
 			// example, 90000 is shown as 90.
-			if( m_eventTypeID != 25 )
+			if( m_eventTypeID != (int)EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND )
 				return string.Format(m_SubAchievementDisplayStringTemplate, m_subAchievementList[ _subIndex ].CompleteCount );
 			
 			long msec = m_subAchievementList[ _subIndex ].CompleteCount / 1000;
@@ -112,7 +112,7 @@ namespace tangent.tomrun.data
 				UpdateSaveStr();
 				AchievementManager.Instance.Save();
 				
-				UserTaskManager.Instance.OnObtainItem( m_rewardItemID, (int)m_subAchievementList[ _subIndex ].RewardCount );
+				UserTaskManager.Instance.OnObtainItem( m_rewardItemID, m_subAchievementList[ _subIndex ].RewardCount );
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace tangent.tomrun.data
 
 							AchievementManager.Instance.HandleCompletedSubAchievement(this, i);
 
-							if( _eventTypeID != 26 )
+							if( _eventTypeID != (int)EVENT_TYPE.AWARD_HUNTER )
 								UserTaskManager.Instance.OnAwardHunter();
 						}
 

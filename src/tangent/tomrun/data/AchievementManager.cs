@@ -100,7 +100,7 @@ namespace tangent.tomrun.data
 			{
 				var valueList = System.Enum.GetValues( typeof(USERTASK_RESET_EVENT_TYPE) ).Cast< USERTASK_RESET_EVENT_TYPE >().Select( t => ( int )t );
 				
-				for( int i = 0; i < 27; ++i )
+				for( int i = 0; i < (int)EVENT_TYPE.MAX; ++i )
 					m_achievementListByEvnetTypeId.Add( new List< Achievement >() );
 
 

@@ -130,9 +130,9 @@ namespace tangent.tomrun.data
 			for(int i=0; i<Item.GetInstantItemCount(); i++)
 			{
 				int nID = i + Item.GetInstantItemStartIndex();				
-				int nID2 = i + Item.GetUpgradeItemStartIndex();				
+				int nUpgradeID = i + Item.GetUpgradeItemStartIndex();				
 
-				Item item = Inventory.Instance.GetItem(nID2);
+				Item item = Inventory.Instance.GetItem(nUpgradeID);
 				float fDration = InstantItemDurationDataManager.Instance.GetDuration(nID, item.Count);
 				m_dicInstantItemDuration.Add(nID, fDration);
 			}//
@@ -259,9 +259,9 @@ namespace tangent.tomrun.data
 
 			UserTaskManager.Instance.OnObtainItem((int)ITEM_PREDEFINED_ID.COIN, nAddCoin);
 
-			// State 17 is checked after the coin is added. Only coins gathered while it is VALID
-			// count toward the vacuum-cleaner task.
-			bool bExistedVacuumCleaner = (m_objRunningData.GetRunningItemState(17) == RunningData.RunningItemState.State.VALID);
+			// The vacuum cleaner's state is checked after the coin is added. Only coins gathered while
+			// it is VALID count toward the vacuum-cleaner task.
+			bool bExistedVacuumCleaner = (m_objRunningData.GetRunningItemState((int)ITEM_PREDEFINED_ID.II_VACUUM_CLEANER) == RunningData.RunningItemState.State.VALID);
 			if(bExistedVacuumCleaner)
 			{
 				UserTaskManager.Instance.OnObtainCoinByVaccumCleaner(nAddCoin);
@@ -301,7 +301,7 @@ namespace tangent.tomrun.data
 				bResult = Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.T_USE_RIDE);
 				if(bResult == true)
 				{
-					m_objRunningData.SetRunningItemState(6, RunningData.RunningItemState.State.VALID);
+					m_objRunningData.SetRunningItemState((int)ITEM_PREDEFINED_ID.T_USE_RIDE, RunningData.RunningItemState.State.VALID);
 					
 					// 블럭 된 것이 있는지 한번 체크..
 					m_objRunningData.CheckBlockRunningItem();
@@ -319,8 +319,8 @@ namespace tangent.tomrun.data
 		{
 			m_objRunningData.SetRunningItemState(nID, RunningData.RunningItemState.State.VALID);
 
-			// Item 18 also changes the score multiplier, so the multiplier display is refreshed.
-			if(nID == 18)
+			// II_2X_OBTAIN also changes the score multiplier, so the multiplier display is refreshed.
+			if(nID == (int)ITEM_PREDEFINED_ID.II_2X_OBTAIN)
 			{
 				// 점수 2배의 경우,, 특별히 배율 상태를 갱신
 				m_objRunningData.SetScoreMultiplierItem(true);
@@ -338,7 +338,7 @@ namespace tangent.tomrun.data
 		{
 			InvalidateRunningItem(nID);
 
-			if(nID == 18)
+			if(nID == (int)ITEM_PREDEFINED_ID.II_2X_OBTAIN)
 			{
 				// 점수 2배의 경우,, 특별히 배율 상태를 갱신
 				m_objRunningData.SetScoreMultiplierItem(false);
@@ -364,12 +364,12 @@ namespace tangent.tomrun.data
 		}//
 
 		/// <summary>
-		/// Item 6 (the ride) goes to INHIBIT rather than INVALID, which keeps it blocked until
+		/// T_USE_RIDE (the ride) goes to INHIBIT rather than INVALID, which keeps it blocked until
 		/// FinishInhibitItem runs.
 		/// </summary>
 		private void InvalidateRunningItem(int nID)
 		{
-			if(nID == 6)
+			if(nID == (int)ITEM_PREDEFINED_ID.T_USE_RIDE)
 			{
 				m_objRunningData.SetRunningItemState(nID, RunningData.RunningItemState.State.INHIBIT);
 			}
