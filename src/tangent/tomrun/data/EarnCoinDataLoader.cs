@@ -26,9 +26,9 @@ namespace tangent.tomrun.data
 		
 		public void SetData(string strCSV)
 		{
-			CSV2Class<EarnCoinData> objCusmomDecoLoader = new CSV2Class<EarnCoinData>();
-			objCusmomDecoLoader.Load(strCSV);
-			EarnCoinManager.Instance.SetData(objCusmomDecoLoader.All);
+			CSV2Class<EarnCoinData> objDataLoader = new CSV2Class<EarnCoinData>();
+			objDataLoader.Load(strCSV);
+			EarnCoinManager.Instance.SetData(objDataLoader.All);
 		}//
 		#endregion
 

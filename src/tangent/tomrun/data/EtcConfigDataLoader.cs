@@ -26,9 +26,9 @@ namespace tangent.tomrun.data
 		
 		public void SetData(string strCSV)
 		{
-			CSV2Class<EtcConfigData> objCusmomDecoLoader = new CSV2Class<EtcConfigData>();
-			objCusmomDecoLoader.Load(strCSV);
-			EtcConfigManager.Instance.SetData(objCusmomDecoLoader.All);
+			CSV2Class<EtcConfigData> objDataLoader = new CSV2Class<EtcConfigData>();
+			objDataLoader.Load(strCSV);
+			EtcConfigManager.Instance.SetData(objDataLoader.All);
 		}//
 		#endregion
 

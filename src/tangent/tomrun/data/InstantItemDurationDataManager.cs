@@ -48,7 +48,7 @@ namespace tangent.tomrun.data
 			
 			for(int i=0; i<objDataLoader.All.Count; i++)
 			{
-				var objEach = objDataLoader.All[i] as InstantItemDurationDataFromCSV;
+				var objEach = objDataLoader.All[i];
 				m_aInstantItemDurationData.Add( new InstantItemDurationData(objEach) );
 			}//for
 		}//

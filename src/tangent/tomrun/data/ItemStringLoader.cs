@@ -24,9 +24,9 @@ namespace tangent.tomrun.data
 		/// </summary>
 		public void SetData(string strCSV)
 		{
-			CSV2Class<DisplayStringCSV> objCusmomDecoLoader = new CSV2Class<DisplayStringCSV>();
-			objCusmomDecoLoader.Load(strCSV);
-			ItemDataManager.Instance.ApplyDisplayString(objCusmomDecoLoader.All);
+			CSV2Class<DisplayStringCSV> objDataLoader = new CSV2Class<DisplayStringCSV>();
+			objDataLoader.Load(strCSV);
+			ItemDataManager.Instance.ApplyDisplayString(objDataLoader.All);
 		}//
 		#endregion
 	}//class

@@ -74,7 +74,7 @@ public class MissoinDataManager {
             Mission mission = new Mission( 
                 data.Index, 
                 data.CompleteCount, 
-                (int)(USERTASK_EVENT_TYPE)Enum.Parse( typeof(USERTASK_EVENT_TYPE), data.EventType ), 
+                nEventType, 
                 UserTaskManager.ParseTargetItemIdList( data.TargetItemIDList ),
                 UserTaskManager.GetProgressTypeForEvent(nEventType),
                 UserTaskManager.GetResetEventTypeIDList( data.ResetEventType ),

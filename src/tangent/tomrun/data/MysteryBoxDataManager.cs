@@ -110,12 +110,12 @@ namespace tangent.tomrun.data
 					// in name order, so the two agree only while values run 0, 1, 2 in declaration
 					// order.
 					int nInnerType = (int)System.Enum.Parse(typeMysteryBoxType, strInnerMysteryType);
-					string strConvert = string.Format("Weight_{0}", strInnerMysteryType);
-					PropertyInfo fieldInfo = typeof(MysteryBoxItemData).GetProperty(strConvert);
+					string strPropertyName = string.Format("Weight_{0}", strInnerMysteryType);
+					PropertyInfo propertyInfo = typeof(MysteryBoxItemData).GetProperty(strPropertyName);
 
 					foreach (MysteryBoxItemData itemInfo in _arrMysteryBoxItemData)
 					{
-						int nWeight = (int)fieldInfo.GetValue(itemInfo);
+						int nWeight = (int)propertyInfo.GetValue(itemInfo);
 
 						// Zero-weight rows are skipped so they can never be picked and do not
 						// create an empty range.
@@ -143,12 +143,12 @@ namespace tangent.tomrun.data
 
 				int nWeightSum = m_listWeightSum[nMysteryBoxType];
 				// Rolls 1..sum inclusive, so each row owns exactly its weight's worth of values.
-				int nStage = rand.Next(1, nWeightSum + 1);
+				int nRoll = rand.Next(1, nWeightSum + 1);
 				List<MysteryBoxWeightIndex> listWeightIndex = m_dicWeightIndexList[nMysteryBoxType];
 
 				for (int i = 0; i < listWeightIndex.Count; i++)
 				{
-					if (listWeightIndex[i].MaxWeightIndex >= nStage)
+					if (listWeightIndex[i].MaxWeightIndex >= nRoll)
 					{
 						int nCount = listWeightIndex[i].ItemData.CountMin;
 
@@ -159,9 +159,9 @@ namespace tangent.tomrun.data
 							nCount = rand.Next(listWeightIndex[i].ItemData.CountMin, listWeightIndex[i].ItemData.CountMax + 1);
 						}//if
 
-						int nConvert = ItemDataCSV.ConvertItemId(listWeightIndex[i].ItemData.ItemID);
+						int nItemID = ItemDataCSV.ConvertItemId(listWeightIndex[i].ItemData.ItemID);
 
-						reward = new MysteryBoxManager.MysteryBoxReward((ITEM_PREDEFINED_ID)nConvert, nCount);
+						reward = new MysteryBoxManager.MysteryBoxReward((ITEM_PREDEFINED_ID)nItemID, nCount);
 
 						break;
 					}

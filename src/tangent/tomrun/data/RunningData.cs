@@ -345,9 +345,9 @@ namespace tangent.tomrun.data
                 {
                     var eState = m_dicRunningItemState[nID].CurrentState;
 
-                    foreach (int nEermID in arrBlockID)
+                    foreach (int nBlockedID in arrBlockID)
                     {
-                        BlockRunningItem(nID, eState, nEermID, bBlocking);
+                        BlockRunningItem(nID, eState, nBlockedID, bBlocking);
                     }
                 }
             }

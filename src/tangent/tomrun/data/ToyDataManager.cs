@@ -51,22 +51,20 @@ namespace tangent.tomrun.data
         /// <param name="strCSV"></param>
         public void SetData(string strCSV)
         {
-            CSV2Class<ToyDataFormCSV> sel = new CSV2Class<ToyDataFormCSV>() ;
-            sel.Load( strCSV ) ;
+            CSV2Class<ToyDataFormCSV> csv = new CSV2Class<ToyDataFormCSV>() ;
+            csv.Load( strCSV ) ;
 
-            List<ToyDataFormCSV> lCSV = sel.All ;
-
-            foreach (ToyDataFormCSV li in lCSV)
+            foreach (ToyDataFormCSV row in csv.All)
             {
                 // An unknown ToyID throws here and stops the rest of the load. Rows already added
                 // stay in the dictionary.
-                ITEM_PREDEFINED_ID ID = (ITEM_PREDEFINED_ID)Enum.Parse( typeof(ITEM_PREDEFINED_ID), li.ToyID);
+                ITEM_PREDEFINED_ID ID = (ITEM_PREDEFINED_ID)Enum.Parse( typeof(ITEM_PREDEFINED_ID), row.ToyID);
 
                 // The first row for an id wins and later duplicates are ignored. Calling SetData
                 // again without DataClear keeps the old entries.
                 if (!this.m_dicToyDataList.ContainsKey(ID))
                 {
-                    this.m_dicToyDataList.Add(ID, new ToyData(li));
+                    this.m_dicToyDataList.Add(ID, new ToyData(row));
                 }
             }
         }

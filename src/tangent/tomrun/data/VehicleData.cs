@@ -243,9 +243,7 @@ namespace tangent.tomrun.data
             CSV2Class<VehicleDataFromCSV> tCSV = new CSV2Class<VehicleDataFromCSV>();
             tCSV.Load( strCSV );
 
-            List<VehicleDataFromCSV> CSVList = tCSV.All;
-
-            foreach (VehicleDataFromCSV csv in CSVList)
+            foreach (VehicleDataFromCSV csv in tCSV.All)
             {
                 VehicleOptionData option = new VehicleOptionData(csv);
 
