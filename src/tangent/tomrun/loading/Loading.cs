@@ -102,7 +102,7 @@ namespace tangent.tomrun.loading
 		{
 			// Runs when the slider is set or a step has been reached; setfillAmountOfFillImage
 			// writes to sliderLoading, so it must be assigned before any step is reached.
-			if (!(sliderLoading == null) || stepOfLoading != 0)
+			if (!(sliderLoading == null) || stepOfLoading != StepOfLoading.Start)
 			{
 				// Before the scene load starts, the bar shows the step's own value as a
 				// percentage: 0, 10 or 30.
@@ -114,8 +114,7 @@ namespace tangent.tomrun.loading
 				// After FinishInitBilling the bar starts at 50 and fills the remaining 50 in
 				// proportion to fillAmountOfFillImage, the scene load's progress; a progress
 				// of 0.6 gives 50 + 30 = 80.
-				int num = (int)stepOfLoading + (int)(fillAmountOfFillImage * (float)(100 - (int)stepOfLoading));
-				setfillAmountOfFillImage(num);
+				setfillAmountOfFillImage((int)stepOfLoading + (int)(fillAmountOfFillImage * (100 - (int)stepOfLoading)));
 			}
 		}
 		/// <summary>
@@ -199,45 +198,45 @@ namespace tangent.tomrun.loading
 			Debug.Log("Loading_OnClick_VelrovoCallshop=============");
 			try
 			{
-				AndroidJavaObject androidJavaObject = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", new object[]
+				AndroidJavaObject webUri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", new object[]
 				{
 					"http://play.google.com/store/apps/dev?id=DEVELOPER_ID"
 				});
-				AndroidJavaObject androidJavaObject2 = new AndroidJavaObject("android.content.Intent", new object[]
+				AndroidJavaObject objIntent = new AndroidJavaObject("android.content.Intent", new object[]
 				{
 					"android.intent.action.VIEW",
-					androidJavaObject
+					webUri
 				});
-				AndroidJavaObject androidJavaObject3 = AndroidUtil.Activity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
-				string text = androidJavaObject3.Call<AndroidJavaObject>("getApplicationInfo", new object[]
+				AndroidJavaObject packageManager = AndroidUtil.Activity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+				string strPackageName = packageManager.Call<AndroidJavaObject>("getApplicationInfo", new object[]
 				{
 					"com.android.vending",
 					0
 				}).Get<string>("packageName");
 				// Only when the Play Store package is found is its own launch intent used for the
 				// store page; any failure falls back to opening the link in the browser.
-				if (text.Equals("com.android.vending"))
+				if (strPackageName.Equals("com.android.vending"))
 				{
-					androidJavaObject2 = androidJavaObject3.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
+					objIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
 					{
 						"com.android.vending"
 					});
-					androidJavaObject2.Call<AndroidJavaObject>("setAction", new object[]
+					objIntent.Call<AndroidJavaObject>("setAction", new object[]
 					{
 						"android.intent.action.VIEW"
 					});
-					androidJavaObject2.Call<AndroidJavaObject>("addCategory", new object[]
+					objIntent.Call<AndroidJavaObject>("addCategory", new object[]
 					{
 						"android.intent.category.BROWSABLE"
 					});
-					androidJavaObject2.Call<AndroidJavaObject>("setData", new object[]
+					objIntent.Call<AndroidJavaObject>("setData", new object[]
 					{
-						androidJavaObject
+						webUri
 					});
 				}
 				AndroidUtil.Activity.Call("startActivity", new object[]
 				{
-					androidJavaObject2
+					objIntent
 				});
 			}
 			catch (System.Exception ex)
@@ -286,9 +285,7 @@ namespace tangent.tomrun.loading
 		public void OnClick_ShowGDPRDetails()
 		{
 			Debug.Log("Loading_OnClick_ShowGDPRDetails=============");
-			string text = string.Empty;
-			text = "http://gdprinfo.publisher.example:33364/GdprServer/aosdesc.html";
-			Application.OpenURL(text);
+			Application.OpenURL("http://gdprinfo.publisher.example:33364/GdprServer/aosdesc.html");
 		}
 		private void CheckTermsOfUse()
 		{
@@ -313,14 +310,14 @@ namespace tangent.tomrun.loading
 		private void CheckLogin()
 		{
 			Debug.Log("Loading_CheckLogin=============");
-			loginType = (LoginType)PlayerPrefs.GetInt("LoginType", -1);
+			loginType = (LoginType)PlayerPrefs.GetInt("LoginType", (int)LoginType.None);
 			// Falls back to device login when no type is stored, device was chosen before, or
 			// offline, and records device (1) for later runs.
 			if (!PlayerPrefs.HasKey("LoginType") || loginType == LoginType.Device || !SharedData.Instance.isOnline)
 			{
 				TLog.LogError("Device Login !!!!!!!");
 				SharedData.Instance.isPlatformLogin = false;
-				PlayerPrefs.SetInt("LoginType", 1);
+				PlayerPrefs.SetInt("LoginType", (int)LoginType.Device);
 				Step(TotalStep.StartLoad);
 				return;
 			}
@@ -422,8 +419,7 @@ namespace tangent.tomrun.loading
 		}
 		private void setfillAmountOfFillImage(int percent)
 		{
-			float value = (float)percent / 100f;
-			this.sliderLoading.value = value;
+			this.sliderLoading.value = percent / 100f;
 		}
 	}
 }
