@@ -115,9 +115,9 @@ namespace tangent.tomrun.item
             int[] retArray = null;
             if(HasCharacter(_idCharacter) == true)
             {
-                var s = m_characterCostumeList[_idCharacter];
-                retArray = new int[s.Count];
-                s.CopyTo(retArray);
+                var costumeSet = m_characterCostumeList[_idCharacter];
+                retArray = new int[costumeSet.Count];
+                costumeSet.CopyTo(retArray);
             }
 
             return retArray;

@@ -584,22 +584,22 @@ namespace tangent.tomrun.item
             }
         }
 
-        private void DispatchEventToListeners(Dictionary<int, HashSet<ON_ITEM_EVENT_DELEGATE>> _listener, Item _item, long _deltaCount)
+        private void DispatchEventToListeners(Dictionary<int, HashSet<ON_ITEM_EVENT_DELEGATE>> _listenerByItemId, Item _item, long _deltaCount)
         {
-            if (_listener == null)
+            if (_listenerByItemId == null)
             {
                 return;
             }
 
             HashSet<ON_ITEM_EVENT_DELEGATE> listenerList = null;
-            if (_listener.TryGetValue(_item.ID, out listenerList))
+            if (_listenerByItemId.TryGetValue(_item.ID, out listenerList))
             {
                 // Copies the set first so a listener can add or remove listeners while dispatch is
                 // running.
-                ON_ITEM_EVENT_DELEGATE[] itemArray = listenerList.ToArray();
-                foreach (ON_ITEM_EVENT_DELEGATE itemElement in itemArray)
+                ON_ITEM_EVENT_DELEGATE[] listenerArray = listenerList.ToArray();
+                foreach (ON_ITEM_EVENT_DELEGATE listener in listenerArray)
                 {
-                    itemElement(_item, _deltaCount);
+                    listener(_item, _deltaCount);
                 }
             }
         }
@@ -650,8 +650,8 @@ namespace tangent.tomrun.item
             m_count = _count;
         }
 
-        public static int GetInstantItemStartIndex() { return 15; }
-        public static int GetUpgradeItemStartIndex() { return 19; }
+        public static int GetInstantItemStartIndex() { return (int)ITEM_PREDEFINED_ID.II_BOOSTER; }
+        public static int GetUpgradeItemStartIndex() { return (int)ITEM_PREDEFINED_ID.U_BOOSTER; }
         public static int GetInstantItemCount() { return 4; }
 
         public int ID { get { return m_data.ID; } }

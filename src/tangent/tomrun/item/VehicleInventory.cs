@@ -106,7 +106,7 @@ namespace tangent.tomrun.item
             return _stateList;
         }
 
-        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bRead = false)
+        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bReadd = false)
         {
             VehicleState _state = GetVehicleState(_vehicleID);
             if (_state == null)
@@ -124,7 +124,7 @@ namespace tangent.tomrun.item
 
                 // Raised even when the vehicle was already owned, since the lookup above only
                 // decides whether a new state is created.
-                if ( Event_OnObtainWing != null ) Event_OnObtainWing(_vehicleID, bRead);
+                if ( Event_OnObtainWing != null ) Event_OnObtainWing(_vehicleID, bReadd);
             }
 
             return _state;
