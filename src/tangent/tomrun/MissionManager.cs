@@ -93,8 +93,7 @@ public class MissionManager {
         }
 
         int priceValue = _mission.SkipPrice;
-        Mission.SkipType eSkipType = _mission.eSkipType;
-        switch (eSkipType) 
+        switch (_mission.eSkipType) 
         {
         case Mission.SkipType.COIN:
             if( tomrun.item.Inventory.Instance.ConsumeItem( tomrun.item.ITEM_PREDEFINED_ID.COIN, priceValue ) )
@@ -200,9 +199,8 @@ public class MissionManager {
             // maps to set 9 and is built as set 13. A base of -1 or Length here would break the
             // mapping.
             int nSurplusMissionSetIndex = nMissionSetIndex - m_missionSetList.Length;
-            int nRoundOCount = m_missionSetList.Length - m_nMissionSetRoundBaseIndex;
-            int nRoundCount = nSurplusMissionSetIndex / nRoundOCount;
-            int nCorrespondMissionSetIndex = nSurplusMissionSetIndex % nRoundOCount;
+            int nRoundMissionSetCount = m_missionSetList.Length - m_nMissionSetRoundBaseIndex;
+            int nCorrespondMissionSetIndex = nSurplusMissionSetIndex % nRoundMissionSetCount;
             MissionSet correspondMissionSet = m_missionSetList[m_nMissionSetRoundBaseIndex + nCorrespondMissionSetIndex];
             resultMissionSet = new MissionSet( correspondMissionSet, nMissionSetIndex );
         }

@@ -61,7 +61,7 @@ internal class MissionSerializer {
     {
         char[] separator = new char[]{','};
         string[] savedStringArray = _savedPayload.Split(separator, StringSplitOptions.RemoveEmptyEntries);
-        int nCurrentMissionSetNumber = Convert.ToInt32(savedStringArray[0]);
+        int nCurrentMissionSetIndex = Convert.ToInt32(savedStringArray[0]);
         // Exactly three progress values are read, which matches what Save writes.
         long[] progressArray = new long[3];
         for( int i=0; i<3; i++ )
@@ -71,7 +71,7 @@ internal class MissionSerializer {
 
         // The saved value is the set index, so looping sets beyond the table are rebuilt through
         // GetMissionSet.
-        MissionSet missionSet = MissionManager.Instance.GetMissionSet( nCurrentMissionSetNumber );
+        MissionSet missionSet = MissionManager.Instance.GetMissionSet( nCurrentMissionSetIndex );
         int nOverProgressedMissionCount = 0;// 진행도가 초과된 미션의 갯수
         Mission[] missionList = missionSet.MissionList;
         for( int i=0; i<missionList.Length; i++ )

@@ -37,7 +37,7 @@ public class MyInfo {
         m_pplMyTopScore         = PlayerPrefsLong.Create( "MyTopScore", 0 );
         // Unlike the other IDs, the equipped toy has a non-zero default and is not checked against
         // any inventory.
-        m_ppnCurrentDogtoyID = PlayerPrefsInteger.Create( "EquipBoneID", 28 );
+        m_ppnCurrentDogtoyID = PlayerPrefsInteger.Create( "EquipBoneID", (int)ITEM_PREDEFINED_ID.DT_BONE1 );
         
         // A stored character or costume that is no longer owned falls back to 0/0.
         if( !CharacterInventory.Instance.HasCostume( m_ppnCurrentCharacterID.Value, m_ppnCurrentCostumeID.Value ) )
@@ -171,14 +171,14 @@ public class MyInfo {
     /// </summary>
     private string CreateUserId()
     {
-        string fallback = string.Empty;
+        string androidId = string.Empty;
         AndroidJavaClass clazz = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = clazz.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject contentResolver = activity.Call<AndroidJavaObject>("getContentResolver");
          
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-        fallback = secure.CallStatic<string>("getString", contentResolver, "android_id");
-        return fallback.Substring(fallback.Length - 12);
+        androidId = secure.CallStatic<string>("getString", contentResolver, "android_id");
+        return androidId.Substring(androidId.Length - 12);
     }
 }
 }
