@@ -30,14 +30,14 @@ namespace tangent.tomrun.sound
 
         public bool IsBGMSound
         {
-            get { return PlayerPrefs.GetInt(PlayerPrefsKey.BGM_SOUND_ON, 1) == 1; }
-            private set { PlayerPrefs.SetInt(PlayerPrefsKey.BGM_SOUND_ON, value ? 1 : 0); }
+            get { return PlayerPrefs.GetInt(PlayerPrefsKey.BGM_SOUND_ON, PlayerPrefsValue.TRUE) == PlayerPrefsValue.TRUE; }
+            private set { PlayerPrefs.SetInt(PlayerPrefsKey.BGM_SOUND_ON, value ? PlayerPrefsValue.TRUE : PlayerPrefsValue.FALSE); }
         }
 
         public bool IsEffectSound
         {
-            get { return PlayerPrefs.GetInt(PlayerPrefsKey.EFFECT_SOUND_ON, 1) == 1; }
-            private set { PlayerPrefs.SetInt(PlayerPrefsKey.EFFECT_SOUND_ON, value ? 1 : 0); }
+            get { return PlayerPrefs.GetInt(PlayerPrefsKey.EFFECT_SOUND_ON, PlayerPrefsValue.TRUE) == PlayerPrefsValue.TRUE; }
+            private set { PlayerPrefs.SetInt(PlayerPrefsKey.EFFECT_SOUND_ON, value ? PlayerPrefsValue.TRUE : PlayerPrefsValue.FALSE); }
         }
 
         /// <summary>
