@@ -52,9 +52,9 @@ namespace tangent.tomrun.ui.lobby
 			
 			// Scans every active object but acts only on root canvases named exactly Canvas_Game
 			// or Canvas_Popup.
-			GameObject[] objCvsLobbyList = GameObject.FindObjectsOfType<GameObject>();
+			GameObject[] objAllList = GameObject.FindObjectsOfType<GameObject>();
 
-			foreach (GameObject game in objCvsLobbyList) 
+			foreach (GameObject game in objAllList) 
 			{
 				if (game.transform.parent == null) 
 				{
@@ -371,21 +371,21 @@ namespace tangent.tomrun.ui.lobby
 						//search
 						if(btnList[i].name == "Dia")
 						{
-							Button[] btnList2 =  btnList[i].GetComponentsInChildren<Button>();
-							foreach(Button btn2 in btnList2)
+							Button[] btnChildList =  btnList[i].GetComponentsInChildren<Button>();
+							foreach(Button btnChild in btnChildList)
 							{
 								// Removes only the Button component, so the Dia and Coin displays
 								// stay visible but can no longer be clicked.
-								GameObject.Destroy(btn2);
+								GameObject.Destroy(btnChild);
 							}
 						}
 						//search
 						if(btnList[i].name == "Coin")
 						{
-							Button[] btnList2 =  btnList[i].GetComponentsInChildren<Button>();
-							foreach(Button btn2 in btnList2)
+							Button[] btnChildList =  btnList[i].GetComponentsInChildren<Button>();
+							foreach(Button btnChild in btnChildList)
 							{
-								GameObject.Destroy(btn2);
+								GameObject.Destroy(btnChild);
 							}
 						}
 					}

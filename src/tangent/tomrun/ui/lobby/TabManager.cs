@@ -89,18 +89,18 @@ namespace tangent.tomrun.ui.lobby
 			if( objPrevFocusTabWindow != null ) {
 				objPrevFocusTabWindow.Open();
 
-				Transform[] drfwer =objPrevFocusTabWindow.GetComponentsInChildren<Transform>();
-				int Index = 0;
+				Transform[] trfChildren =objPrevFocusTabWindow.GetComponentsInChildren<Transform>();
+				int nStoreItemCount = 0;
 
 				// Only the first three "ProductItem_Store(Clone)" children stay active. The fourth
 				// and later ones are hidden on every tab switch.
-				for (int i = 0; i < drfwer.Length; i++) {
-					Debug.Log (drfwer[i].name+"----=======--------=========-=-=-=");
+				for (int i = 0; i < trfChildren.Length; i++) {
+					Debug.Log (trfChildren[i].name+"----=======--------=========-=-=-=");
 
-					if(drfwer[i].name == "ProductItem_Store(Clone)") {
-						Index++;
-						if(Index>3)
-							drfwer[i].gameObject.SetActive(false);
+					if(trfChildren[i].name == "ProductItem_Store(Clone)") {
+						nStoreItemCount++;
+						if(nStoreItemCount>3)
+							trfChildren[i].gameObject.SetActive(false);
 					}
 				}
 
