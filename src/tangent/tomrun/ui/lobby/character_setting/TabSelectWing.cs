@@ -31,7 +31,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
         enum SELECTBUTTON_STATE { SELECT, SELECTED, TURNOFF, TURNON, BUY, BUY_FACEBOOK, UNLOCK_FIRST}
         private SELECTBUTTON_STATE m_selectBtnState = SELECTBUTTON_STATE.SELECT;
 
-        private int m_nCurrentDisplayWingIndex;
+        private int m_nCurrentDisplayWingID;
         private int m_nCurrentDisplayOptionIndex;
 
         private Dictionary<string, GameObject> m_wingModels;
@@ -98,36 +98,36 @@ namespace tangent.tomrun.ui.lobby.character_setting
             if (item.Data == null)
                 return;
 
-            int nIndex = item.Data.ID;
+            int nWingID = item.Data.ID;
 
-            OnChange_DisplayWing(nIndex);
+            OnChange_DisplayWing(nWingID);
 
             item.SetStateItem();
         }
 
         public void OnClick_Select()
         {
-            // m_nCurrentDisplayWingIndex holds a wing ID, as set by OnChange_DisplayWing, so the
+            // m_nCurrentDisplayWingID holds a wing ID, as set by OnChange_DisplayWing, so the
             // inventory and data lookups below take it directly.
-            int nIndex = m_nCurrentDisplayWingIndex;
-            VehicleState vs = VehicleInventory.Instance.GetVehicleState(nIndex);
-            VehicleData vd = VehicleDataManager.Instance.GetVehicleData(nIndex);
+            int nWingID = m_nCurrentDisplayWingID;
+            VehicleState vs = VehicleInventory.Instance.GetVehicleState(nWingID);
+            VehicleData vd = VehicleDataManager.Instance.GetVehicleData(nWingID);
 
             // A wing the player already owns is just selected. Otherwise a purchase is tried with
             // the current option index.
-            if (VehicleInventory.Instance.HasVehicle(nIndex))
+            if (VehicleInventory.Instance.HasVehicle(nWingID))
             {
-                SelectCurrentWing(nIndex);
+                SelectCurrentWing(nWingID);
             }
             else
             {
-                BUY_RESULT_TYPE result = ProductDataManager.Instance.BuyVehicle(nIndex, m_nCurrentDisplayOptionIndex);
+                BUY_RESULT_TYPE result = ProductDataManager.Instance.BuyVehicle(nWingID, m_nCurrentDisplayOptionIndex);
 
                 switch (result)
                 {
                     case BUY_RESULT_TYPE.SUCCESS:
                         {
-                            SelectCurrentWing(nIndex);
+                            SelectCurrentWing(nWingID);
                             break;
                         }
                     case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN:
@@ -139,8 +139,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
                             NotEnoughAsset objNotEnoughAsset = tangent.tomrun.ui.popup.PopupManager.Instance.i_objNotEnoughAsset;
 
-                            Text[] text3 = objNotEnoughAsset.GetComponentsInChildren<Text>();
-                            foreach (Text a in text3)
+                            Text[] textCoin = objNotEnoughAsset.GetComponentsInChildren<Text>();
+                            foreach (Text a in textCoin)
                             {
                                 if (a.name == "Text_Description")
                                 {
@@ -181,22 +181,22 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
         }
 
-        void OnChange_DisplayWing(int _selectedIndex)
+        void OnChange_DisplayWing(int _selectedWingID)
         {
           
 
-            // The previously shown item is hidden before the index changes. On the first call the
-            // index is still 0, so a wing with ID 0 must exist in m_wingItemObjs or this lookup
+            // The previously shown item is hidden before the ID changes. On the first call the
+            // ID is still 0, so a wing with ID 0 must exist in m_wingItemObjs or this lookup
             // throws.
-            m_wingItemObjs[m_nCurrentDisplayWingIndex].SetActive(false);
-            m_nCurrentDisplayWingIndex = _selectedIndex;
-            m_wingItemObjs[_selectedIndex].SetActive(true);
+            m_wingItemObjs[m_nCurrentDisplayWingID].SetActive(false);
+            m_nCurrentDisplayWingID = _selectedWingID;
+            m_wingItemObjs[_selectedWingID].SetActive(true);
 
             // The display model transform comes from the first child of the wing item prefab
             // instance, so that prefab must have at least one child.
-            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[m_nCurrentDisplayWingIndex].transform.GetChild(0));
+            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[m_nCurrentDisplayWingID].transform.GetChild(0));
 
-            VehicleData data = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingIndex);
+            VehicleData data = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingID);
 
             i_txtWingName.text = data.DisplayString;
             i_txtWingPrice.text = data.GetOption().Price.ToString();
@@ -216,9 +216,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
         /// </summary>
         void SetStateButton() 
         {
-            if (VehicleInventory.Instance.HasVehicle(m_nCurrentDisplayWingIndex))
+            if (VehicleInventory.Instance.HasVehicle(m_nCurrentDisplayWingID))
             {
-                bool isSelectable = (m_nCurrentDisplayWingIndex != MyInfo.Instance.CurrentVehicleID);
+                bool isSelectable = (m_nCurrentDisplayWingID != MyInfo.Instance.CurrentVehicleID);
 
                 if (isSelectable)
                 {
@@ -241,11 +241,11 @@ namespace tangent.tomrun.ui.lobby.character_setting
             }
         }
 
-        void SelectCurrentWing(int _selectedIndex)
+        void SelectCurrentWing(int _selectedWingID)
         {
             // The vehicle is changed before the buttons refresh, so SetStateButton sees the new
             // CurrentVehicleID and shows "selected".
-            MyInfo.Instance.ChangeVehicle(_selectedIndex);
+            MyInfo.Instance.ChangeVehicle(_selectedWingID);
             
             SetStateButton();
 
@@ -278,17 +278,17 @@ namespace tangent.tomrun.ui.lobby.character_setting
             RectTransform _rtBtnText = this.i_txtWingPrice.GetComponent<RectTransform>();
             bool isSelectableBtn = true;
 
-            // m_nCurrentDisplayWingIndex holds a wing ID, as set by OnChange_DisplayWing.
-            int _selectedIndex = m_nCurrentDisplayWingIndex;
+            // m_nCurrentDisplayWingID holds a wing ID, as set by OnChange_DisplayWing.
+            int _selectedWingID = m_nCurrentDisplayWingID;
 
-            VehicleState state = VehicleInventory.Instance.GetVehicleState(_selectedIndex);
-            VehicleOptionData optionData = VehicleDataManager.Instance.GetVehicleData(_selectedIndex).GetOption();
-            if (VehicleInventory.Instance.HasVehicle(_selectedIndex))
+            VehicleState state = VehicleInventory.Instance.GetVehicleState(_selectedWingID);
+            VehicleOptionData optionData = VehicleDataManager.Instance.GetVehicleData(_selectedWingID).GetOption();
+            if (VehicleInventory.Instance.HasVehicle(_selectedWingID))
             {
               
                 if (m_nCurrentDisplayOptionIndex == 0)
                 {
-                    if (MyInfo.Instance.CurrentVehicleID == _selectedIndex)
+                    if (MyInfo.Instance.CurrentVehicleID == _selectedWingID)
                     {
                         m_selectBtnState = SELECTBUTTON_STATE.SELECTED;
                     }
@@ -430,9 +430,9 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
 
             GameObject model = null;
-            if (m_wingModels.TryGetValue(VehicleDataManager.VehicleIDString(_selectedIndex), out model))
+            if (m_wingModels.TryGetValue(VehicleDataManager.VehicleIDString(_selectedWingID), out model))
             {
-                GameObject wingObj = this.m_wingItemObjs[_selectedIndex];
+                GameObject wingObj = this.m_wingItemObjs[_selectedWingID];
                 if (wingObj != null)
                 {
                     CenterSelectItem item = wingObj.GetComponent<CenterSelectItem>();
@@ -490,21 +490,21 @@ namespace tangent.tomrun.ui.lobby.character_setting
         {
             if ((_requester is TabSelectWing == false) && (_requester is CurtainCall))
             {
-                InitWing(m_nCurrentDisplayWingIndex);
+                InitWing(m_nCurrentDisplayWingID);
             }
         }
 
         /// <summary>
-        /// Loads the UI model for wing ID nIndex under its item's rotation controller. Wing ID 0
+        /// Loads the UI model for wing ID nWingID under its item's rotation controller. Wing ID 0
         /// gets scale 1.6 and the rest 1.3. Rotation and position are zeroed, and SetParent uses
         /// worldPositionStays false so these stay local to the new parent.
         /// </summary>
-        void InitWing(int nIndex)
+        void InitWing(int nWingID)
         {
-            GameObject item = m_wingItemObjs[nIndex];
+            GameObject item = m_wingItemObjs[nWingID];
             if (item != null)
             {
-                GameObject wingModel = ResourceManager.Instance.AcquireUIVehicleModel(this, nIndex, 0);
+                GameObject wingModel = ResourceManager.Instance.AcquireUIVehicleModel(this, nWingID, 0);
                 if (wingModel != null)
                 {
                     Quaternion qRot = new Quaternion();
@@ -512,7 +512,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
                     wingModel.transform.localRotation = qRot;
                     wingModel.transform.localPosition = Vector3.zero;
 
-                    if (nIndex == 0)
+                    if (nWingID == 0)
                     {
                         wingModel.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
                     }
@@ -523,7 +523,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 
                     // The dictionary is keyed by the ID string, so the release loop frees one
                     // model per wing.
-                    m_wingModels[VehicleDataManager.VehicleIDString(nIndex)] = wingModel;
+                    m_wingModels[VehicleDataManager.VehicleIDString(nWingID)] = wingModel;
 
                     CenterSelectItem item_Comp = item.GetComponent<CenterSelectItem>();
 
