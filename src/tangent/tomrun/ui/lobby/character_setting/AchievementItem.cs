@@ -84,7 +84,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
 				i_txtKeyCount.text = string.Format("x{0}", subAchievement.RewardCount);
 
 				// 진행 상황을 표시하는 bar ui 처리
-				float fProgress = ((float)subAchievement.ProgressCount / (float)subAchievement.CompleteCount);
+				float fProgress = ((float)subAchievement.ProgressCount / subAchievement.CompleteCount);
 				// Progress over CompleteCount, e.g. 3 of 4 gives 0.75 and "75%". A CompleteCount
 				// of zero gives NaN or infinity here.
 				i_imgProgressBar.fillAmount = fProgress;

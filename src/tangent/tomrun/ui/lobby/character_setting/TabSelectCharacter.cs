@@ -180,16 +180,16 @@ namespace tangent.tomrun.ui.lobby.character_setting
         //------------------------------------------------------
         public void OnChange_Character(GameObject objChange)
         {
-            MainCharacterItem testKeyItem = objChange.GetComponent<MainCharacterItem>();
+            MainCharacterItem objCharacterItem = objChange.GetComponent<MainCharacterItem>();
             // Entries without data are ignored, and the current character and costume list stay
             // unchanged.
-            if (testKeyItem.Data == null) {
+            if (objCharacterItem.Data == null) {
 
                 return;
             }
-            m_nCurrentDisplayCharacterID = testKeyItem.Data.CharacterID;
-            ChangeCostumeList(testKeyItem.Data.CharacterID);
-            testKeyItem.SetStateItem();
+            m_nCurrentDisplayCharacterID = objCharacterItem.Data.CharacterID;
+            ChangeCostumeList(objCharacterItem.Data.CharacterID);
+            objCharacterItem.SetStateItem();
         }
 
         //------------------------------------------------------
@@ -457,7 +457,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
             CenterSelectItem objCenterSelectItem = _containerItem.GetComponent<CenterSelectItem>();
             // worldPositionStays is false, so the model takes the holder's local space. The yaw
             // and zero position are then set relative to it.
-            _characterModel.transform.SetParent(((Transform)objCenterSelectItem.i_rtfmRotController).GetChild(0).transform, false);
+            _characterModel.transform.SetParent(objCenterSelectItem.i_rtfmRotController.GetChild(0).transform, false);
 
             _characterModel.SetActive(true);
             // The model is turned to face the camera, and then the holder is set to the default

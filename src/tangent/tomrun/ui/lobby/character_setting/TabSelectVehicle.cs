@@ -493,8 +493,8 @@ namespace tangent.tomrun.ui.lobby.character_setting
             {
                 if(m_trfMainTarget != null)
                 {
-                    Quaternion c_trfAngle = m_trfMainTarget.rotation;
-                    Vector3 eulerAngles = new Vector3(c_trfAngle.eulerAngles.x, c_trfAngle.eulerAngles.y, c_trfAngle.eulerAngles.z);
+                    Quaternion qRot = m_trfMainTarget.rotation;
+                    Vector3 eulerAngles = new Vector3(qRot.eulerAngles.x, qRot.eulerAngles.y, qRot.eulerAngles.z);
                     if (eulerAngles.y < ANGLE_STOPPED)
                     {
                         if (m_trfMainTarget.rotation.eulerAngles.y > 45)

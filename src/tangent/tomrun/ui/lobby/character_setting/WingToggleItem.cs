@@ -36,12 +36,12 @@ namespace tangent.tomrun.ui.lobby.character_setting
             i_imgPortrait.sprite = objWingPortrait;
 
             ColorBlock color = i_objToggle.colors;
-            color.normalColor = (Color)COLOR_NORMAL;
-            color.highlightedColor = (Color)COLOR_SELECT;
-            color.pressedColor = (Color)COLOR_SELECT;
+            color.normalColor = COLOR_NORMAL;
+            color.highlightedColor = COLOR_SELECT;
+            color.pressedColor = COLOR_SELECT;
             i_objToggle.colors = color;
 
-            i_objToggle.isOn = Data.ID == MyInfo.Instance.CurrentVehicleID; ;
+            i_objToggle.isOn = Data.ID == MyInfo.Instance.CurrentVehicleID;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace tangent.tomrun.ui.lobby.character_setting
         public void SetStateItem()
         {
             ColorBlock cColorBlock = i_objToggle.colors;
-            cColorBlock.normalColor = (Color)(i_objToggle.isOn ? COLOR_SELECT : COLOR_NORMAL);
+            cColorBlock.normalColor = i_objToggle.isOn ? COLOR_SELECT : COLOR_NORMAL;
             i_objToggle.colors = cColorBlock;
 
             TLog.Log("ToggleSet ID :" + m_objWingData.ID);
