@@ -770,7 +770,7 @@ namespace tangent.tomrun.ui.common
 
         public void OnClick_Boosts()
         {
-            tangent.tomrun.ui.popup.PopupManager.Instance.i_objStore.Open(0, true);
+            tangent.tomrun.ui.popup.PopupManager.Instance.i_objStore.Open((int)tangent.tomrun.ui.lobby.store.StoreCategoryType.ITEM, true);
         }
     }
 }

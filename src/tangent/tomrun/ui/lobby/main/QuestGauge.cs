@@ -52,7 +52,7 @@ namespace tangent.tomrun.ui.lobby.main
 			
 			// For example, 2 of 3 complete gives 0.667. An empty mission list gives 0/0, which is
 			// NaN.
-			i_imgGaugeBar.fillAmount = (float)iCount / (float)arrMission.Length;
+			i_imgGaugeBar.fillAmount = (float)iCount / arrMission.Length;
 		}
 	}
 }

@@ -58,11 +58,7 @@ namespace tangent.tomrun.ui.lobby.store
 
         void SetStateString()
         {
-            string state = string.Empty;
-
-            state = LocalizationManager.Instance.GetPhrase("UI", "BOOSTS_FLYING_EQUIP_NOTICE").Text;
-
-            i_txtState.text = state;
+            i_txtState.text = LocalizationManager.Instance.GetPhrase("UI", "BOOSTS_FLYING_EQUIP_NOTICE").Text;
         }
 
         public override void OnClick_Purchase()
