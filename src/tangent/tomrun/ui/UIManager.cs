@@ -112,9 +112,9 @@ namespace tangent.tomrun.ui
 
             // Writes the raw quaternion y component, not an Euler angle, so 0 and 180 here are not
             // degrees of turn.
-            UnityEngine.Quaternion quanlechange = i_tfmTom.rotation;
-            quanlechange.y = 0.0f;
-            i_tfmTom.rotation = quanlechange;
+            UnityEngine.Quaternion rotation = i_tfmTom.rotation;
+            rotation.y = 0.0f;
+            i_tfmTom.rotation = rotation;
 
 
             D_HeyTom_Pause();
@@ -139,9 +139,9 @@ namespace tangent.tomrun.ui
         {
             UnityEngine.Debug.Log("UIManager_D_HeyTom_StopAndLookAtMe==============");
 
-            UnityEngine.Quaternion quanlechange = i_tfmTom.rotation;
-            quanlechange.y = 180.0f;
-            i_tfmTom.rotation = quanlechange;
+            UnityEngine.Quaternion rotation = i_tfmTom.rotation;
+            rotation.y = 180.0f;
+            i_tfmTom.rotation = rotation;
         }
 
         public void ShowAdRewardVideo(System.Action<bool> callBack, bool isSound)

@@ -30,10 +30,10 @@ namespace tangent.tomrun.ui.popup
 			bool bWhite = false;
 			
 			foreach( CountryData objCountry in CountryDataManager.Instance.CountryDataArray ) {
-				GameObject objTemp = Instantiate<GameObject>( i_objCountryItem );
-				i_objCountryListPanel.AddItem( objTemp );
+				GameObject objItem = Instantiate<GameObject>( i_objCountryItem );
+				i_objCountryListPanel.AddItem( objItem );
 				
-				CountryItem objCountryItem = objTemp.GetComponent<CountryItem>();
+				CountryItem objCountryItem = objItem.GetComponent<CountryItem>();
 				objCountryItem.SetData( objCountry, bWhite );
 				
 				bWhite = !bWhite;

@@ -70,9 +70,9 @@ namespace tangent.tomrun.ui.popup
       foreach (char cWord in m_strWord)
       {
         string strWord = cWord.ToString();
-        GameObject objGrid = GameObjectTool.CreateAndAttach(i_objLetterText, i_objGrid.transform, true);
+        GameObject objLetter = GameObjectTool.CreateAndAttach(i_objLetterText, i_objGrid.transform, true);
 
-        Text txtWord = objGrid.GetComponent<Text>();
+        Text txtWord = objLetter.GetComponent<Text>();
         txtWord.text = strWord;
         // The first nObtainCount letters are drawn yellow and the rest white; for example, the
         // word "RUN" with a count of 2 shows R and U in yellow and N in white.

@@ -132,8 +132,8 @@ namespace tangent.tomrun.ui.game.running
             // Width never shrinks below two characters; "03" gives 36 * 2 + 52 = 124.
             if(nLength < 2) nLength = 2;
 
-            float fTemp = 36f * nLength + 52f;
-            i_rtfmScoreMultiplier.sizeDelta = new Vector2(fTemp, i_rtfmScoreMultiplier.sizeDelta.y);
+            float fWidth = 36f * nLength + 52f;
+            i_rtfmScoreMultiplier.sizeDelta = new Vector2(fWidth, i_rtfmScoreMultiplier.sizeDelta.y);
         }
 
         private void UpdateUI_Score()
@@ -143,8 +143,8 @@ namespace tangent.tomrun.ui.game.running
             int nLength = strText.Length;
 
             // Panel width grows with digit count; a score of 12345 gives 23 * 5 + 42 = 157.
-            float fTemp = 23f * nLength + 42f;
-            i_rtfmScore.sizeDelta = new Vector2(fTemp, i_rtfmScore.sizeDelta.y);
+            float fWidth = 23f * nLength + 42f;
+            i_rtfmScore.sizeDelta = new Vector2(fWidth, i_rtfmScore.sizeDelta.y);
         }
 
         // callbacks for GameDataManager
@@ -195,8 +195,8 @@ namespace tangent.tomrun.ui.game.running
             int nLength = strText.Length;
 
             // Same rule as the score with a wider margin; 250 coins give 23 * 3 + 61 = 130.
-            float fTemp =23f * nLength + 61f ;
-            i_rtfmCoin.sizeDelta = new Vector2(fTemp, i_rtfmCoin.sizeDelta.y);
+            float fWidth =23f * nLength + 61f ;
+            i_rtfmCoin.sizeDelta = new Vector2(fWidth, i_rtfmCoin.sizeDelta.y);
 
             
         }

@@ -52,12 +52,12 @@ namespace tangent.tomrun.ui.game.running
             Item[] arrObjItem = Inventory.Instance.GetStartingPointItemList();
             if(arrObjItem != null)
             {
-                foreach(Item obj in arrObjItem)
+                foreach(Item objGameItem in arrObjItem)
                 {
                     // One entry per item from the inventory; a null list leaves the grid empty.
                     GameObject objItem = GameObjectTool.CreateAndAttach(i_objItem, i_tfmGrid, true);
                     StartingPointItem objData = objItem.GetComponent<StartingPointItem>();
-                    objData.Init(obj, i_fLeft_X, i_fRight_X, i_fMoveTime, i_fWaitTime);
+                    objData.Init(objGameItem, i_fLeft_X, i_fRight_X, i_fMoveTime, i_fWaitTime);
                 }
             }
             
