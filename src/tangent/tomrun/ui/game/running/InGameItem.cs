@@ -171,13 +171,13 @@ namespace tangent.tomrun.ui.game.running
 
 		private void Timeout()
 		{
-            bool bHide = false;
+            bool bInhibit = false;
 			// With an inhibit time the slot stays visible while blinking, so the callback is told
 			// not to remove it immediately.
 			if(m_fInhibitTime > 0)
 			{
 				StartCoroutine(PlayInhibit());
-                bHide = true;
+                bInhibit = true;
 			}
 			else
 			{
@@ -189,9 +189,9 @@ namespace tangent.tomrun.ui.game.running
                 // A cancelled item is reported through the cancel callback, but only when an
                 // expire callback was set.
                 if (m_bCancel)
-                    m_fnOnCancelRunningItem(m_nID, bHide == false);
+                    m_fnOnCancelRunningItem(m_nID, bInhibit == false);
                 else
-    				m_fnOnExpireRunningItem(m_nID, bHide == false);
+    				m_fnOnExpireRunningItem(m_nID, bInhibit == false);
             }
 
         }
@@ -200,7 +200,7 @@ namespace tangent.tomrun.ui.game.running
 		{
 			yield return null;
 
-			float fInhibitTime  = 0.5f;
+			float fBlinkTime  = 0.5f;
 			float fCurInhibitTime   = 0f;
 			i_imgGauge.fillAmount = 0f;
 			while(fCurInhibitTime < m_fInhibitTime)
@@ -210,7 +210,7 @@ namespace tangent.tomrun.ui.game.running
                     fCurInhibitTime += Time.deltaTime;
                     // The blink period is 1 s, with the icon hidden for the first half. At 0.7 s,
                     // 0.7 % 1.0 = 0.7 > 0.5, so it shows.
-                    bool bShow = fCurInhibitTime % (fInhibitTime * 2f) > fInhibitTime;
+                    bool bShow = fCurInhibitTime % (fBlinkTime * 2f) > fBlinkTime;
                     i_imgIcon.gameObject.SetActive(bShow);
                 }
 				yield return null;
