@@ -34,7 +34,6 @@ namespace tangent.tomrun.ui.common
             }
 
             string strDescription = objMission.DisplayString;
-            long lRemainder = objMission.CompleteCount - objMission.ProgressCount;
             i_txtDescription.text = strDescription;
 
             bool isComplete = objMission.IsComplete;

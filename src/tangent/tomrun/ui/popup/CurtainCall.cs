@@ -108,7 +108,6 @@ namespace tangent.tomrun.ui.popup
 
 			DisableTouch();
 
-			string strWingID = VehicleDataManager.VehicleIDString(m_nWingID);
 			string strWingName = VehicleDataManager.Instance.GetVehicleData(m_nWingID).DisplayString;
 			i_txtName.text = strWingName;
 

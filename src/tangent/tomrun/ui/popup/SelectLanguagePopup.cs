@@ -76,7 +76,7 @@ namespace tangent.tomrun.ui.popup
 			{
 				for (int i = 0; i < total - current; ++i)
 				{
-					GameObject objItem = Instantiate(i_objLanguageItem) as GameObject;
+					GameObject objItem = Instantiate(i_objLanguageItem);
 					objItem.transform.SetParent(i_objLanguageHolder.transform);
 					objItem.transform.localPosition = Vector3.zero;
 					objItem.transform.localScale = Vector3.one;

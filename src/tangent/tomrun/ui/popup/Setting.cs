@@ -272,7 +272,6 @@ namespace tangent.tomrun.ui.popup
 			PopupManager.Instance.i_objLoadingIndicator.Open();
 
 			string strMemberNo = MyInfo.Instance.UserID;
-			string str = string.Format("{0}={1}&{2}={3}", strMemberNo, strMemberNo, GameID, GameID);
 			WWWForm dataForm = new WWWForm();
 			dataForm.AddField("idx", strMemberNo);
 			dataForm.AddField("gameid", GameID);

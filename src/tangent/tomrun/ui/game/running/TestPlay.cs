@@ -44,8 +44,7 @@ namespace tangent.tomrun.ui.game.running
             // The weekly event item is only granted while the game data allows one to appear.
             if(tangent.tomrun.data.GameDataManager.Instance.CanGenerateWeeklyEventItem())
             {
-                int nID = 25;
-                GameUIManager.Instance.ObtainItem(nID);
+                GameUIManager.Instance.ObtainItem(ITEM_PREDEFINED_ID.WEEKLY_EVENT_ITEM);
             }
         }
 
